@@ -1,0 +1,80 @@
+using UnityEngine;
+using UnityEngine.UI;
+using SydaTia.Game;
+
+namespace Ixberex
+{
+	/// <summary>
+	/// Prize delivery form; the values are kept in PlayerPrefs so the form comes back prefilled.
+	/// </summary>
+	public class CreditPrizeAddressPanel : AbstractPanel
+	{
+
+		[SerializeField]
+		private InputField m_InputName;
+
+		[SerializeField]
+		private InputField m_InputPhoneNum;
+
+		[SerializeField]
+		private InputField m_InputAddr;
+
+		[SerializeField]
+		private InputField m_InputComment;
+
+		[SerializeField]
+		private Button m_BtnConfirm;
+
+		[SerializeField]
+		private Button m_BtnBack;
+
+		protected override void OnUIInit()
+		{
+			base.OnUIInit();
+			m_BtnConfirm.onClick.AddListener(OnClickConfirm);
+			m_BtnBack.onClick.AddListener(OnClickBack);
+		}
+
+		protected override void OnPanelOpen(params object[] args)
+		{
+			base.OnPanelOpen(args);
+			OpenDependPanel<EngineUI>(EngineUI.MaskPanel);
+			// An empty string is the default, so a first-time user sees blank fields.
+			m_InputName.text = PlayerPrefs.GetString("act_prize_info_realname", "");
+			m_InputPhoneNum.text = PlayerPrefs.GetString("act_prize_info_phonenum", "");
+			m_InputAddr.text = PlayerPrefs.GetString("act_prize_info_addr", "");
+			m_InputComment.text = PlayerPrefs.GetString("act_prize_info_comment", "");
+		}
+
+		protected override void OnClose()
+		{
+			base.OnClose();
+		}
+
+		private void OnClickConfirm()
+		{
+			TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_DEFAULT_BUTTON, ""));
+			// Any text is saved with no check, including empty fields.
+			PlayerPrefs.SetString("act_prize_info_realname", m_InputName.text);
+			PlayerPrefs.SetString("act_prize_info_phonenum", m_InputPhoneNum.text);
+			PlayerPrefs.SetString("act_prize_info_addr", m_InputAddr.text);
+			PlayerPrefs.SetString("act_prize_info_comment", m_InputComment.text);
+			CloseSelfPanel();
+		}
+
+		private void OnClickBack()
+		{
+			TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_DEFAULT_BUTTON, ""));
+			CloseSelfPanel();
+		}
+
+		/// <summary>
+		/// The hardware back key acts like the back button and is not passed to panels below.
+		/// </summary>
+		public override BackKeyCodeResult OnBackKeyDown()
+		{
+			OnClickBack();
+			return BackKeyCodeResult.PROCESS_AND_BLOCK;
+		}
+	}
+}
