@@ -75,6 +75,9 @@ namespace Ixberex
             SetDataDirty();
         }
 
+        public static CreditLocalData data => DataClassHandler<CreditLocalData>.data;
+        public static CreditLocalData Instance => DataClassHandler<CreditLocalData>.data;
+
         public CreditLocalData()
         {
             SetDirtyRecorder(CreditLocalInfoMgr.dataDirtyRecorder);

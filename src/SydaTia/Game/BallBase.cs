@@ -344,7 +344,7 @@ namespace SydaTia.Game
                 dropCoin = 2999;
             }
             TSingleton<CreditServerMgr>.S.MissionSubmit(CreditUtils.GetStagedMissionId("daily_dropcoin"),dropCoin, 0, 1);
-            TSingleton<DropCoinMgr>.S.AddDropGetCount();
+            TSingleton<DropCoinMgr>.S.AddDropGetCount(null);
         }
         
        private void SaveMergeData(int level)

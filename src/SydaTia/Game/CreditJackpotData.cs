@@ -83,6 +83,9 @@ namespace SydaTia.Game
         public int m_HvEnterDraw_Lv4Panel;
         public int m_HvShow_Lv4Panel;
 
+        public static CreditJackpotData data => DataClassHandler<CreditJackpotData>.data;
+        public static CreditJackpotData Instance => DataClassHandler<CreditJackpotData>.data;
+
         public CreditJackpotData()
         {
             SetDirtyRecorder(CreditJPInfoMgr.dataDirtyRecorder);

@@ -60,6 +60,8 @@ namespace SydaTia.Game
             }
         }
 
+        public static GameData data => DataClassHandler<GameData>.data;
+
         public GameData()
         {
             SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);

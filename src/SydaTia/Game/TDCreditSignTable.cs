@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+
+using Ixberex;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// Sign-in table, looked up by day.
+    /// </summary>
+    public static class TDCreditSignTable
+    {
+        #region ==== 运行时公开方法 ====
+
+        public static TDTableMetaData metaData => m_MetaData;
+        private static TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "creditSign");
+        public static void Parse(byte[] fileData)
+        {
+            m_DataCache.Clear();
+
+            var _fileStreamReader = new DataStreamReader(fileData);
+            //得到拥有数据的行
+            var _rowCount = _fileStreamReader.GetRowCount();
+            var _filedIndexArray = _fileStreamReader.GetFieldIndex(TDCreditSign.GetFieldHeadIndex());
+            for (int _rowIndex = 0; _rowIndex < _rowCount; _rowIndex++)
+            {
+                //解析每一行
+                TDCreditSign _memberInstance = new TDCreditSign();
+                _memberInstance.ReadRow(_fileStreamReader, _filedIndexArray);
+                //添加
+                OnAddRow(_memberInstance);
+            }
+
+            Log.i(string.Format("Parse Success {0}", nameof(TDCreditSign)));
+        }
+        private static Dictionary<int, TDCreditSign> m_DataCache = new Dictionary<int, TDCreditSign>();
+        private static void OnAddRow(TDCreditSign memberInstance)
+        {
+            int _key = memberInstance.id;
+            if (m_DataCache.ContainsKey(_key))
+            {
+                Log.e(string.Format("Invaild,  {0} Id already exists {1}", nameof(TDCreditSignTable), _key));
+                return;
+            }
+
+            m_DataCache.Add(_key, memberInstance);
+        }
+
+        public static TDCreditSign GetData(int key)
+        {
+            if (m_DataCache.ContainsKey(key))
+            {
+                return m_DataCache[key];
+            }
+            Log.w(string.Format("Can't find key {0} in {1}", key, nameof(TDCreditSign)));
+            return null;
+        }
+        #endregion
+    }
+}
