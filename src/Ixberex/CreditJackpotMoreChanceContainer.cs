@@ -46,6 +46,7 @@ namespace Ixberex
             foreach (int taskId in new[] { levelTask.id, data.m_ADTask.m_Taskid, data.m_CreditInviteList.m_Taskid })
             {
                 CreditMoreChanceItemBase item = Instantiate(m_ItemTemplate, transform);
+                item.name = "Task" + taskId;
                 item.InitData(taskId, m_Panel);
                 item.gameObject.SetActive(true);
                 m_Items.Add(item);

@@ -100,7 +100,7 @@ namespace SydaTia.Player
                 case "open":
                     return Open(words);
                 case "screen":
-                    Screen_();
+                    PrintScreen();
                     return null;
                 case "quit":
                     return null;
@@ -146,7 +146,7 @@ namespace SydaTia.Player
             }
         }
 
-        private static void Screen_()
+        private static void PrintScreen()
         {
             foreach (Transform panel in OpenPanels())
             {
@@ -155,7 +155,7 @@ namespace SydaTia.Player
             }
             Transform floats = GameObject.Find("UIRoot")?.transform.Find("FloatRoot");
             foreach (Text text in floats == null ? new Text[0] : floats.GetComponentsInChildren<Text>())
-                Console.WriteLine("float \"" + text.text + "\"");
+                Console.WriteLine("float " + Quote(text.text));
             foreach (GameObject body in Bodies())
             {
                 var skeleton = body.GetComponentInChildren<SkeletonAnimator>();
@@ -167,12 +167,12 @@ namespace SydaTia.Player
         // The active controls and texts under an open panel, each with the path that the commands take.
         private static void Print(Transform node, string path)
         {
-            foreach (Component c in node.GetComponents<Component>())
+            foreach (Component c in node.gameObject.GetComponents<Component>())
             {
-                if (c is Text text && text.enabled && text.text.Length > 0) Console.WriteLine("  text " + path + " \"" + text.text + "\"");
+                if (c is Text text && text.enabled && text.text.Length > 0) Console.WriteLine("  text " + path + " " + Quote(text.text));
                 else if (c is Button button) Console.WriteLine("  button " + path + (button.interactable ? "" : " (not interactable)"));
                 else if (c is Toggle toggle) Console.WriteLine("  toggle " + path + (toggle.isOn ? " on" : " off") + (toggle.interactable ? "" : " (not interactable)"));
-                else if (c is InputField input) Console.WriteLine("  input " + path + " \"" + input.text + "\"" + (input.interactable ? "" : " (not interactable)"));
+                else if (c is InputField input) Console.WriteLine("  input " + path + " " + Quote(input.text) + (input.interactable ? "" : " (not interactable)"));
                 else if (c is Slider slider) Console.WriteLine("  slider " + path + " " + slider.value.ToString("0.###"));
             }
             for (int i = 0; i < node.childCount; i++)
@@ -181,6 +181,9 @@ namespace SydaTia.Player
                 if (child.gameObject.activeSelf) Print(child, path + "/" + Segment(child));
             }
         }
+
+        // One line whatever the text holds.
+        private static string Quote(string text) { return "\"" + text.Replace("\r", "").Replace("\n", "\\n") + "\""; }
 
         // A name shared by siblings gets the index among them: Item[0], Item[1], ...
         private static string Segment(Transform t)

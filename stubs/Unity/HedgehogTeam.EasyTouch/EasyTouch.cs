@@ -46,9 +46,6 @@ namespace HedgehogTeam.EasyTouch
             instance.m_Pending.Enqueue((start, end, uiElement));
         }
 
-        /// <summary>Stand-in only: true while a raised touch has not been released yet.</summary>
-        public static bool IsTouching => s_Instance != null && (s_Instance.m_Frame >= 0 || s_Instance.m_Pending.Count > 0);
-
         private void Update()
         {
             if (m_Frame < 0)
