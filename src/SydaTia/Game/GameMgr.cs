@@ -1,4 +1,6 @@
+using System;
 using Ixberex;
+using UnityEngine;
 
 namespace SydaTia.Game
 {
@@ -8,6 +10,9 @@ namespace SydaTia.Game
 	/// </summary>
 	public class GameMgr : TSingleton<GameMgr>
 	{
+		private const string INSTALL_TIME_KEY = "game_first_install_time_9999";
+		private const string CREDIT_DAY_KEY = "Credit_StartDate";
+
 		public void InitGameMgr()
 		{
 			InitTables();
@@ -15,6 +20,17 @@ namespace SydaTia.Game
 			new PlayerInfoMgr();
 			new CreditLocalInfoMgr();
 			new CreditJPInfoMgr();
+
+			if (!PlayerPrefs.HasKey(INSTALL_TIME_KEY))
+			{
+				PlayerPrefs.SetString(INSTALL_TIME_KEY, DateTime.Now.ToString("yyyy-MM-dd"));
+			}
+			// The daily counters of the rewards layer and the jackpot's draws come back each day.
+			if (CustomExtensions.CheckIsNewDay(CREDIT_DAY_KEY) > 0)
+			{
+				CreditLocalData.data.ResetDailyParams();
+				CreditJackpotData.data.ResetData();
+			}
 
 			TSingleton<CreditServerMgr>.S.Init();
 			TSingleton<EventSystem>.S.Register(CreditEventID.OnCreditUserInfoFetched, OnUserInfoFetched);

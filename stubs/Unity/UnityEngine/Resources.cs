@@ -104,7 +104,7 @@ namespace UnityEngine
         }
 
         #region Views
-        // Builds Resources/Views/<viewName>.view off the scene: one object a line ("Name: CompA, CompB tag=X inactive",
+        // Builds Resources/Views/<viewName>.view off the scene: one object a line ("Name: CompA field=value, CompB tag=X inactive",
         // 2 spaces of indent a level), then binds each project component's fields to the descendants named like them.
         private static GameObject BuildView(string viewName)
         {
@@ -122,14 +122,17 @@ namespace UnityEngine
                 stack.RemoveRange(depth, stack.Count - depth);
                 stack.Add(go);
                 if (colon < 0) continue;
+                Component last = null;
                 foreach (string token in line.Substring(colon + 1).Split(new[] { ',', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
                 {
+                    int eq = token.IndexOf('=');
                     if (token.StartsWith("tag=")) go.tag = token.Substring(4);
                     else if (token == "inactive") go.m_ActiveSelf = false;
+                    else if (eq > 0 && last != null && SetValue(last, token.Substring(0, eq), token.Substring(eq + 1))) { }
                     else
                     {
                         Type type = FindType(token);
-                        if (type != null && typeof(Component).IsAssignableFrom(type)) s_Unbound.Add(go.AddComponent(type, false));
+                        if (type != null && typeof(Component).IsAssignableFrom(type)) s_Unbound.Add(last = go.AddComponent(type, false));
                         else Debug.LogError("View " + viewName + ": no component " + token);
                     }
                 }
@@ -147,7 +150,8 @@ namespace UnityEngine
                 if (!s_Unbound.Remove(c) || !IsProject(c)) continue;
                 foreach (FieldInfo f in SerializedFields(c.GetType()))
                 {
-                    if (f.GetValue(c) != null) continue;
+                    object value = f.GetValue(c);
+                    if (value != null && !(value is ICollection list && list.Count == 0)) continue;
                     Transform node = FindDescendant(go.transform, f.Name);
                     if (node == null) continue;
                     Type elem = ElementType(f.FieldType);
@@ -168,6 +172,18 @@ namespace UnityEngine
                 Fill(c);
             }
             foreach (Transform child in go.transform) Bind(child.gameObject);
+        }
+
+        // "field=value" after a component on a view line: a plain serialized value of that component, as a prefab keeps it.
+        private static bool SetValue(Component c, string name, string text)
+        {
+            foreach (FieldInfo f in SerializedFields(c.GetType()))
+            {
+                if (f.Name != name) continue;
+                f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, text) : Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                return true;
+            }
+            return false;
         }
 
         private static object Part(GameObject go, Type type, bool add)
