@@ -19,6 +19,7 @@ namespace Ixberex
                 if (data.allProgress > 0)
                 {
                     GameObject go = GameObject.Instantiate(m_ItemBase.gameObject);
+                    go.SetActive(true);
                     go.transform.parent = m_Scroll.content;
                     go.transform.ResetTrans();
                     m_ObjItems.Add(go);

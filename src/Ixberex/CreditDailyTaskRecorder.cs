@@ -104,7 +104,7 @@ namespace Ixberex
             }
 
             if (!completed)
-                m_Handler = new CreditTaskHandler();
+                RegisterHandler();
             SetDataDirty();
         }
 
@@ -136,8 +136,21 @@ namespace Ixberex
             }
             completed = current >= goal;
             if (!completed)
-                m_Handler = new CreditTaskHandler();
+                RegisterHandler();
             SetDataDirty();
+        }
+
+        /// <summary>
+        /// One handler a task for the whole run counts its trigger events; the play-time task's
+        /// handler also counts the minutes played.
+        /// </summary>
+        private void RegisterHandler()
+        {
+            if (m_Handler != null)
+                return;
+
+            m_Handler = GetTaskType() == CreditTaskType.CheckPlayTime ? new CreditTaskHandler_CheckPlayTime() : new CreditTaskHandler();
+            m_Handler.RegisterHandler(this);
         }
 
         /// <summary>

@@ -113,8 +113,6 @@ namespace Ixberex
 		protected override void OnClose()
 		{
 			base.OnClose();
-			m_BtnBack0.onClick.RemoveListener(OnClickBack);
-			m_BtnDraw.onClick.RemoveListener(OnStartDraw);
 			m_ScrollBarText.transform.DOKill();
 			ResetScrollMsg();
 

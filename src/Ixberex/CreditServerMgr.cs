@@ -326,6 +326,7 @@ namespace Ixberex
                 {
 					// This popup shows for any failure code, while IsResponeseCodeOk may already
 					// have opened the same popup for some codes.
+					UIMgr.S.ClosePanelAsUIID<CreditUI>(CreditUI.CreditServerConnectPanel);
 					UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null, string.Format("{0}", System.Uri.UnescapeDataString(data.msg)));
 				}
 			}, payRemark, comment);

@@ -78,9 +78,6 @@ namespace Ixberex {
             m_PlayTimer = TMonoSingleton<Timer>.S.Post2Really(OnTimerOneMinute, 60f, -1);
         }
         protected override void OnEventTrigger(int key, params object[] args) {
-            // Adds one before the base call, so a matching event counts two: one here and one in
-            // the base.
-            m_Recorder.AddCurrent(1);
             base.OnEventTrigger(key, args);
         }
         protected override void UnRegisterEvent() {
@@ -102,9 +99,7 @@ namespace Ixberex {
                 CleanTimer();
                 return;
             }
-            // Sends the task type as the event key; progress arrives only if that reaches
-            // OnCreditTaskTrigger listeners.
-            TSingleton<EventSystem>.S.Send(CreditTaskType.CheckPlayTime);
+            TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditTaskTrigger, CreditTaskType.CheckPlayTime);
         }
     }
 }

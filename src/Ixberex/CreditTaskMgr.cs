@@ -36,16 +36,6 @@ namespace Ixberex
             EventSystem.S.Register(CreditEventID.OnCreditMissionVerified, OnMissionVerified);
             EventSystem.S.Register(CreditEventID.OnCreditUserInfoFetched, OnUserInfoFetched);
             EventSystem.S.Register(CreditEventID.OnCreditMissionInfoFetched, OnMissionInfoFetched);
-
-            // One handler per daily task counts its trigger events for the whole run; the
-            // recorders are kept across daily resets.
-            foreach (CreditDailyTaskRecorder recorder in DataClassHandler<CreditLocalData>.data.taskData.GetDailyMap().Values)
-            {
-                CreditTaskHandler handler = recorder.GetTaskType() == CreditTaskType.CheckPlayTime
-                    ? new CreditTaskHandler_CheckPlayTime()
-                    : new CreditTaskHandler();
-                handler.RegisterHandler(recorder);
-            }
         }
         #endregion
 

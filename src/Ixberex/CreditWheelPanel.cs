@@ -210,7 +210,7 @@ namespace Ixberex
 
                 
                 m_LeftTimeTxt.text = DateFormatHelper.FormatTime(remainSec, false);
-            }, 0.5f);
+            }, 0.5f, -1);
         }
 
         private void GoWheeling(bool free = true)

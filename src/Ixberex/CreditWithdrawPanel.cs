@@ -197,6 +197,9 @@ namespace Ixberex
             // GetActive may return null when no toggle is on.
             m_CurItem = m_ToggleGroup.GetActive()?.GetComponent<CreditWithdrawItemBase>();
             m_TxtNeed.text = $"所需金豆 {m_CurItem.needPt}";
+            // The invite check depends on the tier, so it is made again for the one picked.
+            m_CanWithdraw = false;
+            TSingleton<CreditServerMgr>.S.GetInviteRecord();
         }
 
         private void OnClickBack()

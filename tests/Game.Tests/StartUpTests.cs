@@ -12,11 +12,15 @@ namespace Game.Tests
 			using (var game = GameSession.NewPlayer())
 			{
 				saveDir = game.SaveDir;
+				Assert.Contains("body 3 BallPre", game.Screen());
+				game.Do("click DailyRewardsPanel/m_BtnClose");
+				game.Do("touch 500 600");
+				game.Do("wait 1");
 				first = game.Screen();
 			}
 			Assert.Contains("panel MainPanel", first);
 			Assert.Contains("text MainPanel/m_TxtCoins \"金豆:1000\"", first);
-			Assert.Contains("body 3 BallPre", first);
+			Assert.Contains("body 4 BallPre", first);
 
 			using (var game = new GameSession(saveDir))
 			{
@@ -24,6 +28,24 @@ namespace Game.Tests
 				string second = game.Screen();
 				Assert.DoesNotContain("panel CreditLoginPanel", second);
 				Assert.Contains(Line(first, "m_TxtUserName"), second);
+				// The dropped ball is back where it lay, a new one in hand.
+				Assert.Contains(Line(first, "body 3 BallPre"), second);
+				Assert.Contains("body 4 BallPre", second);
+			}
+		}
+
+		[Fact]
+		public void WechatLoginRegistersAWechatUser()
+		{
+			using (var game = new GameSession())
+			{
+				game.Do("click CreditPrivacyPanel/m_BtnAgree");
+				game.Do("toggle CreditLoginPanel/m_ToggleAgree on");
+				game.Do("click CreditLoginPanel/m_BtnLogin");
+				game.Do("wait 3");
+				string screen = game.Screen();
+				Assert.Contains("text MainPanel/m_TxtUserName \"微信用户", screen);
+				Assert.Contains("text MainPanel/m_TxtCoins \"金豆:1000\"", screen);
 			}
 		}
 

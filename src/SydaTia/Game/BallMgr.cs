@@ -192,11 +192,9 @@ namespace SydaTia.Game
 			{
 				LoadBallByData(b.level, Helper.String2Vector3(b.posVec, ','), Helper.String2Vector3(b.rotVec, ','));
 			});
-			// GetCreateLv here still sees the old curMaxLv, because curMaxLv is recomputed from
-			// the restored balls only on the next line.
-			LoadBall(GetCreateLv());
-
 			curMaxLv = GetMaxLevel();
+
+			LoadBall(GetCreateLv());
 		}
 
 
@@ -630,7 +628,7 @@ namespace SydaTia.Game
 								TMonoSingleton<Timer>.S.Post2Really(index =>
 								{
 									isAllowBag = true;
-								}, comboTimer);
+								}, redBagCd);
 							}
 						}
 					}

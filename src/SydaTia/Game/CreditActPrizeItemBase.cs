@@ -29,7 +29,7 @@ namespace SydaTia.Game
             {
                 if (m_Data.RequestAward(DataClassHandler<CreditJackpotData>.data.m_TotalPhoneChip))
                 {
-                    DataClassHandler<CreditJackpotData>.data.m_TotalPhoneChip -= 10;
+                    DataClassHandler<CreditJackpotData>.data.AddPhoneChips(-10);
                 }
             }
             else

@@ -441,10 +441,8 @@ namespace SydaTia.Game
 
         public void AddPhoneChips(double count)
         {
-            // The combined phone fragments must stay below 9.8. Any change that would reach it is
-            // rejected, even a negative one: with a total of 9.9, adding -0.05 gives 9.85, so it
-            // is refused.
-            if (m_TotalPhoneChip + count >= 9.8)
+            // The combined phone fragments stop at the 10 that the phone prize takes.
+            if (m_TotalPhoneChip + count > 10)
             {
                 Log.e("手机碎片已经是最大可领取值了，不可再添加");
                 return;
@@ -465,8 +463,8 @@ namespace SydaTia.Game
 
         public void AddSuperPhoneChips(double count)
         {
-            // This uses the same 9.8 cap as AddPhoneChips, because both kinds add to one total.
-            if (m_TotalPhoneChip + count >= 9.8)
+            // This uses the same cap as AddPhoneChips, because both kinds add to one total.
+            if (m_TotalPhoneChip + count > 10)
             {
                 Log.e("手机碎片已经是最大可领取值了，不可再添加");
                 return;
@@ -544,9 +542,8 @@ namespace SydaTia.Game
         //金豆礼包碎片处理逻辑
         public void AddCoinBagPiece(double _addCount)
         {
-            // Uses <= where the phone check uses <: a withdrawal that would leave exactly zero is
-            // refused. With 10 pieces, AddCoinBagPiece(-10) is rejected.
-            if (_addCount < 0 && m_TotalCoinsChip + _addCount <= 0)
+            // A withdrawal larger than the balance is refused; one that leaves exactly zero is not.
+            if (_addCount < 0 && m_TotalCoinsChip + _addCount < 0)
             {
                 Log.e("金豆礼包碎片不足");
                 return;

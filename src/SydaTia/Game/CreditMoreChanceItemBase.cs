@@ -118,7 +118,7 @@ namespace SydaTia.Game
             // stays on the last task.
             if (M_JPdata.m_Taskid < 36)
             {
-                M_JPdata = DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[++M_JPdata.m_Taskid];
+                M_JPdata = DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[M_JPdata.m_Taskid + 1];
                 UpdateUI();
             }
             UpdateUI();

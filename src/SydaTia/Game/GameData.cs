@@ -101,6 +101,7 @@ namespace SydaTia.Game
 
             // long.Parse throws if the stored string is not numeric.
             stampWheelActiveLong = long.Parse(stampWheelActiveStr);
+            musicState = volumeFlag;
         }
 
         public void ResetData()

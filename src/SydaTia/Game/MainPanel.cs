@@ -47,6 +47,7 @@ namespace SydaTia.Game
                 m_BtnPlayerInfo.onClick.AddListener(OnClickPlayerInfo);
             }
             m_BtnRank.onClick.AddListener(OnClickRank);
+            m_BtnInvite.onClick.AddListener(OnClickInvite);
             m_BtnDraw.onClick.AddListener(OnClickDraw);
             m_BtnRule.onClick.AddListener(OnClickRule);
             m_BtnSign.onClick.AddListener(OnClickSign);

@@ -38,6 +38,7 @@ namespace SydaTia.Game
             if (args != null && args.Length > 0)
             {
                 long seconds = long.Parse(args[0].ToString());
+                m_Reward = (int)seconds;
                 m_TxtReward.text = $"+{BigIntToShortHelper.BigToShortString(m_Reward)}壕气值";
             }
         }

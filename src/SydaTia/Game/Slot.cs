@@ -90,7 +90,7 @@ namespace SydaTia.Game
         private int GetTar(int type = 2)
         {
             // The install-time key must hold a date that DateTime.Parse accepts, or this throws.
-            int days = DateTime.Now.DayOfYear - DateTime.Parse(PlayerPrefs.GetString("game_first_install_time_9999")).DayOfYear;
+            int days = (DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("game_first_install_time_9999"))).Days;
 
             for (int i = 0; i < TDSlotTable.count; i++)
             {

@@ -1,0 +1,387 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Sign-in with the slot machine, daily and time-limited tasks, daily rewards, the prize wheel and
+	/// the announcement, run from the start program; other days are reached by editing the save
+	/// between starts.
+	/// </summary>
+	public class CreditJobs1Tests
+	{
+		private const string Sign = "CreditSignPanel/m_SignContainer/";
+		private const string Rows = "CreditTaskPanel/m_GroupDaily/m_Scroll/Content/m_ItemBase(Clone)";
+		private const string TimeTask = "CreditTaskPanel/m_GoAllTimeTask/m_GoDailyTimeTask/m_TimeTaskItem/";
+
+		#region jobs
+		[Fact]
+		public void SignTodaySignsTheDayPaysAndIsRefusedAgainThatDay()
+		{
+			string save;
+			using (var game = GameSession.NewPlayer())
+			{
+				save = game.SaveDir;
+				Assert.Contains("button DailyRewardsPanel/m_BtnGoSign", game.Screen());
+				game.Do("click MainPanel/m_BtnSign");
+				game.Do("click " + Sign + "Day1/m_BtnSign");
+				game.Do("wait 1");
+				string screen = game.Screen();
+				Assert.Contains(Sign + "Day1/m_TxtDays \"已签\"", screen);
+				Assert.Contains("text MainPanel/m_TxtCoins \"金豆:1100\"", screen);
+				Assert.Contains("not interactable", game.Send("click " + Sign + "Day1/m_BtnSign"));
+				Assert.Contains("not interactable", game.Send("click CreditSignPanel/m_BtnSign"));
+			}
+
+			using (var game = new GameSession(save))
+			{
+				game.Do("wait 3");
+				string screen = game.Screen();
+				Assert.Contains("panel DailyRewardsPanel", screen);
+				Assert.DoesNotContain("m_BtnGoSign", screen);
+				Assert.Contains("金豆:1100", screen);
+			}
+		}
+
+		[Fact]
+		public void DayTwoOpensTheSlotWhoseCoinsAreClaimed()
+		{
+			string save = NewSave();
+			SetSignDay(save, 2);
+			using (var game = new GameSession(save))
+			{
+				game.Do("wait 3");
+				game.Do("click MainPanel/m_BtnSign");
+				game.Do("click " + Sign + "Day2/m_BtnSign");
+				Assert.Contains("panel SlotPanel", game.Screen());
+				game.Do("click SlotPanel/m_BtnDraw");
+				game.Do("wait 8");
+				Assert.Contains("text SlotPanel/m_GoShowRewards/m_TxtReward \"恭喜获得300金豆\"", game.Screen());
+				game.Do("click SlotPanel/m_BtnGet");
+				game.Do("wait 1");
+				string screen = game.Screen();
+				Assert.Contains("金豆:1300", screen);
+				Assert.Contains(Sign + "Day2/m_TxtDays \"已签\"", screen);
+			}
+		}
+
+		[Fact]
+		public void DaySevenCashLeadsToTheWithdrawCommit()
+		{
+			string save;
+			using (var game = new GameSession())
+			{
+				save = game.SaveDir;
+				game.Do("click CreditPrivacyPanel/m_BtnAgree");
+				game.Do("toggle CreditLoginPanel/m_ToggleAgree on");
+				game.Do("click CreditLoginPanel/m_BtnLogin");
+				game.Do("wait 3");
+			}
+			GivePoints(save, 400000);
+			SetSignDay(save, 7);
+			Edit(save, "PlayerPrefs", p => p["game_first_install_time_9999"] = DateTime.Parse((string)p["game_first_install_time_9999"]).AddDays(-7).ToString("yyyy-MM-dd"));
+			using (var game = new GameSession(save))
+			{
+				game.Do("wait 3");
+				game.Do("click MainPanel/m_BtnSign");
+				game.Do("click " + Sign + "Day7/m_BtnSign");
+				game.Do("click SlotPanel/m_BtnDraw");
+				game.Do("wait 8");
+				Assert.Contains("m_TxtReward \"恭喜获得0.5元\"", game.Screen());
+				game.Do("click SlotPanel/m_BtnWithdraw");
+				game.Do("type CreditWithdrawCommitPanel/m_InputName 张三");
+				game.Do("type CreditWithdrawCommitPanel/m_InputID 110101199001011234");
+				game.Do("click CreditWithdrawCommitPanel/m_BtnWithdraw");
+				string screen = game.Screen();
+				Assert.Contains("float \"提现申请已提交，请耐心等待到账\"", screen);
+				Assert.Contains("金豆:396000", screen);
+			}
+		}
+
+		[Fact]
+		public void MergeAndChapterUpMoveDailyTasksWhoseClaimPays()
+		{
+			string save = NewSave();
+			Edit(save, "GameData", d =>
+			{
+				d["lstBall"] = JsonNode.Parse("[{\"level\":10,\"posVec\":\"-1,-2,0\",\"rotVec\":\"0,0,0\"},{\"level\":10,\"posVec\":\"1,-3,0\",\"rotVec\":\"0,0,0\"}]");
+				d["gamingData"]["progressScore"] = 2400;
+			});
+			using (var game = new GameSession(save))
+			{
+				game.Do("wait 3");
+				string[] balls = game.Screen().Split('\n').Where(l => l.Contains("skin=ball_10")).Select(l => l.Split(' ')[1]).ToArray();
+				game.Do("collide " + balls[0] + " " + balls[1]);
+				game.Do("wait 2");
+				game.Do("click MainPanel/m_BtnTask");
+				string screen = game.Screen();
+				Assert.Contains(Rows + "[0]/m_TxtProgress \"1/1\"", screen);
+				Assert.Contains(Rows + "[1]/m_TxtProgress \"1/1\"", screen);
+				Assert.Contains(Rows + "[2]/m_BtnGet (not interactable)", screen);
+				int coins = Coins(screen);
+
+				game.Do("click " + Rows + "[0]/m_BtnGet");
+				game.Do("wait 1");
+				screen = game.Screen();
+				Assert.Equal(coins + 500, Coins(screen));
+				Assert.Contains(Rows + "[0]/m_TxtProgress \"1/3\"", screen);
+				Assert.Contains(Rows + "[0]/m_TxtPt \"+1000\"", screen);
+			}
+		}
+
+		[Fact]
+		public void TimeLimitedRewardPaysOnceInsideItsWindow()
+		{
+			using (var game = GameSession.NewPlayer())
+			{
+				game.Do("click MainPanel/m_BtnTask");
+				game.Do("click " + TimeTask + "m_BtnGet");
+				game.Do("wait 1");
+				game.Do("click CreditTaskPanel/m_BtnClose");
+				game.Do("click MainPanel/m_BtnTask");
+				string screen = game.Screen();
+				Assert.Contains("金豆:1200", screen);
+				Assert.Contains(TimeTask + "m_GoBtnFake/m_TxtFake \"已领取\"", screen);
+				Assert.DoesNotContain(TimeTask + "m_BtnGet", screen);
+				// The task rows show again at the second open.
+				Assert.Contains(Rows + "[0]/m_TxtTitle \"合成出11级球\"", screen);
+			}
+		}
+
+		[Fact]
+		public void DailyRewardsOpenAfterTheMainScreenAndLeadToTheTasks()
+		{
+			using (var game = GameSession.NewPlayer())
+			{
+				string screen = game.Screen();
+				Assert.StartsWith("panel DailyRewardsPanel", screen);
+				Assert.Contains("text DailyRewardsPanel/m_TxtSignRewardsShow \"100\"", screen);
+				game.Do("click DailyRewardsPanel/m_BtnGoSign");
+				screen = game.Screen();
+				Assert.StartsWith("panel CreditTaskPanel", screen);
+				Assert.DoesNotContain("panel DailyRewardsPanel", screen);
+			}
+		}
+
+		[Fact]
+		public void WheelSpinsAfterItsAdAndPaysItsSlice()
+		{
+			using (var game = GameSession.NewPlayer())
+			{
+				string before = game.Screen();
+				game.Do("click MainPanel/m_BtnDraw");
+				game.Do("click CreditWheelPanel/m_BtnWheel");
+				string screen = game.Screen();
+				Assert.Contains("button CreditWheelPanel/m_BtnWheel (not interactable)", screen);
+				Assert.Contains("text CreditWheelPanel/m_LeftTimeTxt \"01:30\"", screen);
+				game.Do("wait 5");
+				screen = game.Screen();
+				// A red packet pays points; the other slices add any-ball or force-ball chances.
+				Assert.True(new[] { "MainPanel/m_TxtCoins", "m_AnyBallBtn/m_TxtNum", "m_ForceBallBtn/m_TxtNum" }.Any(l => Line(before, l) != Line(screen, l)));
+			}
+		}
+
+		[Fact]
+		public void AnnouncementShowsOnceWhereTheChannelHasIt()
+		{
+			using (var game = GameSession.NewPlayer("bytedance"))
+			{
+				game.Do("click MainPanel/m_BtnTask");
+				game.Do("click CreditTaskPanel/m_BtnClose");
+				game.Do("wait 2");
+				Assert.Contains("text PostPanel/m_AnnounceTxt \"欢迎来到本地试玩服务器!", game.Screen());
+				game.Do("click PostPanel/m_BtnClose");
+				game.Do("click MainPanel/m_BtnTask");
+				game.Do("click CreditTaskPanel/m_BtnClose");
+				game.Do("wait 2");
+				Assert.DoesNotContain("panel PostPanel", game.Screen());
+			}
+		}
+		#endregion
+
+		#region rules
+		[Fact]
+		public void SignWeekWrapsAndDailyRewardsComeBackOnANewDay()
+		{
+			string save = NewSave();
+			SetSignDay(save, 7);
+			using (var game = new GameSession(save))
+			{
+				game.Do("wait 3");
+				game.Do("click MainPanel/m_BtnTask");
+				game.Do("click " + TimeTask + "m_BtnGet");
+				game.Do("click CreditTaskPanel/m_SignContainer/Day7/m_BtnSign");
+				Assert.Contains("panel SlotPanel", game.Screen());
+				game.Do("click MainPanel/m_BtnDraw");
+				game.Do("click CreditWheelPanel/m_BtnWheel");
+				game.Do("wait 5");
+				game.Do("click CreditWheelPanel/m_BtnBack");
+			}
+
+			Edit(save, "PlayerPrefs", p => p["Credit_StartDate"] = DateTime.Parse((string)p["Credit_StartDate"]).AddDays(-1).ToString("yyyy-MM-dd"));
+			Edit(save, "CreditLocalData", d => d["signData"]["strFirstStartTime"] = DateTime.Parse((string)d["signData"]["strFirstStartTime"]).AddDays(-1).ToLongDateString());
+			using (var game = new GameSession(save))
+			{
+				game.Do("wait 3");
+				game.Do("click MainPanel/m_BtnTask");
+				string screen = game.Screen();
+				Assert.Contains("CreditTaskPanel/m_SignContainer/Day1/m_TxtDays \"可签\"", screen);
+				Assert.Contains("CreditTaskPanel/m_TxtSignTimes \"7次\"", screen);
+				Assert.Contains("button " + TimeTask + "m_BtnGet", screen);
+				Assert.Contains(Rows + "[2]/m_TxtProgress \"0/1\"", screen);
+			}
+		}
+
+		[Fact]
+		public void TaskTiersPayInTurnThenShowClaimed()
+		{
+			string save = NewSave();
+			Edit(save, "CreditLocalData", d =>
+			{
+				JsonNode merge = d["taskData"]["lstTasks"].AsArray().First(t => (string)t["portId"] == "daily_merge");
+				merge["current"] = 5;
+				merge["completed"] = true;
+			});
+			using (var game = new GameSession(save))
+			{
+				game.Do("wait 3");
+				game.Do("click MainPanel/m_BtnTask");
+				int coins = Coins(game.Screen());
+				foreach (int pt in new[] { 500, 1000, 2000 })
+				{
+					Assert.Contains(Rows + "[0]/m_TxtPt \"+" + pt + "\"", game.Screen());
+					game.Do("click " + Rows + "[0]/m_BtnGet");
+					game.Do("wait 1");
+					coins += pt;
+				}
+				string screen = game.Screen();
+				Assert.Equal(coins, Coins(screen));
+				Assert.Contains(Rows + "[0]/m_BtnGet (not interactable)", screen);
+				Assert.Contains(Rows + "[0]/m_BtnGet/m_TxtGet \"已领取\"", screen);
+			}
+		}
+
+		[Fact]
+		public void PlayTimeCountsEachMinuteOnce()
+		{
+			using (var game = GameSession.NewPlayer())
+			{
+				game.Do("wait 61");
+				game.Do("click MainPanel/m_BtnTask");
+				Assert.Contains(Rows + "[3]/m_TxtProgress \"1/10\"", game.Screen());
+			}
+		}
+
+		[Fact]
+		public void WheelCooldownKeepsTheButtonOffUntilItEnds()
+		{
+			string save = NewSave();
+			long end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 15;
+			Edit(save, "GameData", d => d["stampWheelActiveStr"] = end.ToString());
+			using (var game = new GameSession(save))
+			{
+				game.Do("click MainPanel/m_BtnDraw");
+				string screen = game.Screen();
+				Assert.Contains("button CreditWheelPanel/m_BtnWheel (not interactable)", screen);
+				Assert.Contains("text CreditWheelPanel/m_LeftTimeTxt \"00:", screen);
+				Thread.Sleep(TimeSpan.FromSeconds(Math.Max(end + 1 - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 0)));
+				game.Do("wait 1");
+				screen = game.Screen();
+				Assert.Contains("button CreditWheelPanel/m_BtnWheel\n", screen.Replace("\r", ""));
+				Assert.DoesNotContain("m_LeftTimeTxt", screen);
+			}
+		}
+		#endregion
+
+		#region helpers
+		private static string NewSave()
+		{
+			using (var game = GameSession.NewPlayer())
+			{
+				return game.SaveDir;
+			}
+		}
+
+		/// <summary>
+		/// Makes the given day of the week the one to sign today.
+		/// </summary>
+		private static void SetSignDay(string save, int day)
+		{
+			Edit(save, "CreditLocalData", d =>
+			{
+				d["signData"]["signId"] = day - 1;
+				d["signData"]["signCount"] = day - 1;
+				d["signData"]["passDay"] = -1;
+			});
+		}
+
+		private static void Edit(string save, string file, Action<JsonNode> edit)
+		{
+			string path = Path.Combine(save, file + ".json");
+			JsonNode node = JsonNode.Parse(File.ReadAllText(path));
+			edit(node);
+			File.WriteAllText(path, node.ToJsonString());
+		}
+
+		/// <summary>
+		/// Points given on the reward server, as a mission the server pays.
+		/// </summary>
+		private static void GivePoints(string save, int points)
+		{
+			string user = (string)JsonNode.Parse(File.ReadAllText(Path.Combine(save, "CreditLocalData.json")))["userId"];
+			using (var http = new HttpClient())
+			{
+				var body = new StringContent("{\"mission_id\":\"daily_dropcoin\",\"bonus\":" + points + "}", Encoding.UTF8, "application/json");
+				http.PostAsync(GameSession.ServerUrl + "/v1/users/" + user + "/missions", body).Result.EnsureSuccessStatusCode();
+			}
+		}
+
+		private static int Coins(string screen)
+		{
+			string line = Line(screen, "MainPanel/m_TxtCoins");
+			return int.Parse(line.Substring(line.IndexOf(':') + 1).TrimEnd('"'));
+		}
+
+		private static string Line(string screen, string path)
+		{
+			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Contains(path + " ")) ?? "";
+		}
+		#endregion
+	}
+
+	[Collection("InProcess")]
+	public class CreditJobs1InProcessTests
+	{
+		[Fact]
+		public void SlotLandsOnTheFirstRowThePlayerQualifiesForUntilItsLimit()
+		{
+			InProcess.NewSave();
+			TDSlotTable.metaData.Load();
+			new CreditLocalInfoMgr();
+			// Installed in the year before, a week later in the year than today.
+			PlayerPrefs.SetString("game_first_install_time_9999", DateTime.Now.AddYears(-1).AddDays(7).ToString("yyyy-MM-dd"));
+			CreditLocalData.data.signData.signCount = 7;
+
+			CreditLocalData.data.strPt = "401000";
+			// Day 7: the 0.5 row once, then the next row; day 2 takes the 0.3 row over 350000 points.
+			Assert.Equal(new[] { 0.5f, 0.3f, 0.3f }, new[] { Draw(7), Draw(7), Draw(2) });
+			CreditLocalData.data.strPt = "1000";
+			Assert.Equal(new[] { 300f, 300f }, new[] { Draw(2), Draw(7) });
+		}
+
+		private static float Draw(int type)
+		{
+			SlotMgr.S.Draw(type);
+			return SlotMgr.S.curConf.value;
+		}
+	}
+}
