@@ -77,8 +77,6 @@ namespace Ixberex
             {
                 public int current_coin;
                 public string mission_id;
-                /// <summary>The coins this submit paid, multiple included.</summary>
-                public int bonus;
                 public string record_id;
             }
 
@@ -105,11 +103,7 @@ namespace Ixberex
         {
             public class Record
             {
-                public string id;
                 public string mission_id;
-                public int bonus;
-                /// <summary>Unix seconds.</summary>
-                public long created_at;
             }
 
             public class SubData
@@ -223,15 +217,8 @@ namespace Ixberex
 
         public class Retrieve_Data
         {
-            public class SubData
-            {
-                public string key;
-                public string value;
-            }
-
             public class DataReceive : BaseReceive
             {
-                public SubData data;
             }
         }
         #endregion

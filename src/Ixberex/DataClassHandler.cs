@@ -145,7 +145,7 @@ namespace Ixberex
 
 	/// <summary>
 	/// LitJson set up for the saves: saved classes are written by their public fields only (their
-	/// properties compute or reach other objects), EInt and EFloat as plain numbers.
+	/// properties compute or reach other objects), EInt as a plain number.
 	/// </summary>
 	internal static class DataJson
 	{
@@ -153,9 +153,6 @@ namespace Ixberex
 		{
 			JsonMapper.RegisterExporter<EInt>((v, w) => w.Write((int)v));
 			JsonMapper.RegisterImporter<int, EInt>(v => v);
-			JsonMapper.RegisterExporter<EFloat>((v, w) => w.Write((float)v));
-			JsonMapper.RegisterImporter<int, EFloat>(v => (float)v);
-			JsonMapper.RegisterImporter<double, EFloat>(v => (float)v);
 
 			MethodInfo register = typeof(DataJson).GetMethod(nameof(RegisterFieldExporter), BindingFlags.NonPublic | BindingFlags.Static);
 			foreach (Type type in typeof(DataDirtyHandler).Assembly.GetTypes())

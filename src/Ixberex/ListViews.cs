@@ -68,13 +68,7 @@ namespace Ixberex
 	/// </summary>
 	public class NetImageView : MonoBehaviour
 	{
-		[SerializeField] private string m_ImageUrl;
-
-		public string imageUrl
-		{
-			get { return m_ImageUrl; }
-			set { m_ImageUrl = value; }
-		}
+		public string imageUrl { get; set; }
 	}
 
 	/// <summary>

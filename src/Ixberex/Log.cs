@@ -20,11 +20,6 @@ namespace Ixberex
 			UnityEngine.Debug.LogWarning(msg);
 		}
 
-		public static void e(object msg)
-		{
-			UnityEngine.Debug.LogError(msg);
-		}
-
 		public static void e(string fmt, params object[] args)
 		{
 			UnityEngine.Debug.LogError(Format(fmt, args));

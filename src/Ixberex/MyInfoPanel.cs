@@ -1,6 +1,5 @@
 namespace Ixberex
 {
-	using SydaTia.Game;
 	using UnityEngine;
 	using UnityEngine.UI;
 

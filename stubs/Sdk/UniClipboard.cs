@@ -1,13 +1,10 @@
-// Stand-in for the native clipboard plug-in: it keeps the copied text and logs it.
+// Stand-in for the native clipboard plug-in: there is no system clipboard here, so the copied text is logged.
 namespace Ixberex
 {
 	public static class UniClipboard
 	{
-		public static string text { get; private set; }
-
 		public static void SetText(string value)
 		{
-			text = value;
 			Log.i("Clipboard: {0}", value);
 		}
 	}

@@ -1,21 +1,20 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
 using Ixberex;
+using Server;
 using SydaTia.Game;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
 	/// <summary>
 	/// Sign-in with the slot machine, daily and time-limited tasks, daily rewards, the prize wheel and
 	/// the announcement, run from the start program; other days are reached by editing the save
-	/// between starts.
+	/// between starts. The time-limited reward's windows come from a server of the test's own.
 	/// </summary>
 	public class CreditJobs1Tests
 	{
@@ -28,7 +27,7 @@ namespace Game.Tests
 		public void SignTodaySignsTheDayPaysAndIsRefusedAgainThatDay()
 		{
 			string save;
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				save = game.SaveDir;
 				Assert.Contains("button DailyRewardsPanel/m_BtnGoSign", game.Screen());
@@ -78,15 +77,11 @@ namespace Game.Tests
 		public void DaySevenCashLeadsToTheWithdrawCommit()
 		{
 			string save;
-			using (var game = new GameSession())
+			using (var game = NewPlayer(wechat: true))
 			{
 				save = game.SaveDir;
-				game.Do("click CreditPrivacyPanel/m_BtnAgree");
-				game.Do("toggle CreditLoginPanel/m_ToggleAgree on");
-				game.Do("click CreditLoginPanel/m_BtnLogin");
-				game.Do("wait 3");
+				game.EarnOffline(200000);
 			}
-			GivePoints(save, 400000);
 			SetSignDay(save, 7);
 			Edit(save, "PlayerPrefs", p => p["game_first_install_time_9999"] = DateTime.Parse((string)p["game_first_install_time_9999"]).AddDays(-7).ToString("yyyy-MM-dd"));
 			using (var game = new GameSession(save))
@@ -110,17 +105,10 @@ namespace Game.Tests
 		[Fact]
 		public void MergeAndChapterUpMoveDailyTasksWhoseClaimPays()
 		{
-			string save = NewSave();
-			Edit(save, "GameData", d =>
+			using (var game = WithBoard(2400, 10, 10))
 			{
-				d["lstBall"] = JsonNode.Parse("[{\"level\":10,\"posVec\":\"-1,-2,0\",\"rotVec\":\"0,0,0\"},{\"level\":10,\"posVec\":\"1,-3,0\",\"rotVec\":\"0,0,0\"}]");
-				d["gamingData"]["progressScore"] = 2400;
-			});
-			using (var game = new GameSession(save))
-			{
-				game.Do("wait 3");
-				string[] balls = game.Screen().Split('\n').Where(l => l.Contains("skin=ball_10")).Select(l => l.Split(' ')[1]).ToArray();
-				game.Do("collide " + balls[0] + " " + balls[1]);
+				var board = Balls(game.Screen());
+				game.Do($"collide {board[0].Handle} {board[1].Handle}");
 				game.Do("wait 2");
 				game.Do("click MainPanel/m_BtnTask");
 				string screen = game.Screen();
@@ -141,7 +129,8 @@ namespace Game.Tests
 		[Fact]
 		public void TimeLimitedRewardPaysOnceInsideItsWindow()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var server = TimeTaskServer(AllDay))
+			using (var game = NewPlayer(serverUrl: server.Url))
 			{
 				game.Do("click MainPanel/m_BtnTask");
 				game.Do("click " + TimeTask + "m_BtnGet");
@@ -158,9 +147,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TimeLimitedRewardIsOverOutsideItsWindows()
+		{
+			// Windows of no length: every time of day is past them.
+			using (var server = TimeTaskServer("00:00"))
+			using (var game = NewPlayer(serverUrl: server.Url))
+			{
+				game.Do("click MainPanel/m_BtnTask");
+				string screen = game.Screen();
+				Assert.Contains("m_TxtNoTimeTask \"今日限时奖励已结束，请明日再来~\"", screen);
+				Assert.DoesNotContain(TimeTask, screen);
+				Assert.Contains("金豆:1000", screen);
+			}
+		}
+
+		[Fact]
 		public void DailyRewardsOpenAfterTheMainScreenAndLeadToTheTasks()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				string screen = game.Screen();
 				Assert.StartsWith("panel DailyRewardsPanel", screen);
@@ -175,7 +179,7 @@ namespace Game.Tests
 		[Fact]
 		public void WheelSpinsAfterItsAdAndPaysItsSlice()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				string before = game.Screen();
 				game.Do("click MainPanel/m_BtnDraw");
@@ -186,14 +190,14 @@ namespace Game.Tests
 				game.Do("wait 5");
 				screen = game.Screen();
 				// A red packet pays points; the other slices add any-ball or force-ball chances.
-				Assert.True(new[] { "MainPanel/m_TxtCoins", "m_AnyBallBtn/m_TxtNum", "m_ForceBallBtn/m_TxtNum" }.Any(l => Line(before, l) != Line(screen, l)));
+				Assert.Contains(new[] { "MainPanel/m_TxtCoins", "m_AnyBallBtn/m_TxtNum", "m_ForceBallBtn/m_TxtNum" }, l => Line(before, l) != Line(screen, l));
 			}
 		}
 
 		[Fact]
 		public void AnnouncementShowsOnceWhereTheChannelHasIt()
 		{
-			using (var game = GameSession.NewPlayer("bytedance"))
+			using (var game = NewPlayer("bytedance"))
 			{
 				game.Do("click MainPanel/m_BtnTask");
 				game.Do("click CreditTaskPanel/m_BtnClose");
@@ -212,32 +216,35 @@ namespace Game.Tests
 		[Fact]
 		public void SignWeekWrapsAndDailyRewardsComeBackOnANewDay()
 		{
-			string save = NewSave();
-			SetSignDay(save, 7);
-			using (var game = new GameSession(save))
+			using (var server = TimeTaskServer(AllDay))
 			{
-				game.Do("wait 3");
-				game.Do("click MainPanel/m_BtnTask");
-				game.Do("click " + TimeTask + "m_BtnGet");
-				game.Do("click CreditTaskPanel/m_SignContainer/Day7/m_BtnSign");
-				Assert.Contains("panel SlotPanel", game.Screen());
-				game.Do("click MainPanel/m_BtnDraw");
-				game.Do("click CreditWheelPanel/m_BtnWheel");
-				game.Do("wait 5");
-				game.Do("click CreditWheelPanel/m_BtnBack");
-			}
+				string save = NewSave(server.Url);
+				SetSignDay(save, 7);
+				using (var game = new GameSession(save, serverUrl: server.Url))
+				{
+					game.Do("wait 3");
+					game.Do("click MainPanel/m_BtnTask");
+					game.Do("click " + TimeTask + "m_BtnGet");
+					game.Do("click CreditTaskPanel/m_SignContainer/Day7/m_BtnSign");
+					Assert.Contains("panel SlotPanel", game.Screen());
+					game.Do("click MainPanel/m_BtnDraw");
+					game.Do("click CreditWheelPanel/m_BtnWheel");
+					game.Do("wait 5");
+					game.Do("click CreditWheelPanel/m_BtnBack");
+				}
 
-			Edit(save, "PlayerPrefs", p => p["Credit_StartDate"] = DateTime.Parse((string)p["Credit_StartDate"]).AddDays(-1).ToString("yyyy-MM-dd"));
-			Edit(save, "CreditLocalData", d => d["signData"]["strFirstStartTime"] = DateTime.Parse((string)d["signData"]["strFirstStartTime"]).AddDays(-1).ToLongDateString());
-			using (var game = new GameSession(save))
-			{
-				game.Do("wait 3");
-				game.Do("click MainPanel/m_BtnTask");
-				string screen = game.Screen();
-				Assert.Contains("CreditTaskPanel/m_SignContainer/Day1/m_TxtDays \"可签\"", screen);
-				Assert.Contains("CreditTaskPanel/m_TxtSignTimes \"7次\"", screen);
-				Assert.Contains("button " + TimeTask + "m_BtnGet", screen);
-				Assert.Contains(Rows + "[2]/m_TxtProgress \"0/1\"", screen);
+				Edit(save, "PlayerPrefs", p => p["Credit_StartDate"] = DateTime.Parse((string)p["Credit_StartDate"]).AddDays(-1).ToString("yyyy-MM-dd"));
+				Edit(save, "CreditLocalData", d => d["signData"]["strFirstStartTime"] = DateTime.Parse((string)d["signData"]["strFirstStartTime"]).AddDays(-1).ToLongDateString());
+				using (var game = new GameSession(save, serverUrl: server.Url))
+				{
+					game.Do("wait 3");
+					game.Do("click MainPanel/m_BtnTask");
+					string screen = game.Screen();
+					Assert.Contains("CreditTaskPanel/m_SignContainer/Day1/m_TxtDays \"可签\"", screen);
+					Assert.Contains("CreditTaskPanel/m_TxtSignTimes \"7次\"", screen);
+					Assert.Contains("button " + TimeTask + "m_BtnGet", screen);
+					Assert.Contains(Rows + "[2]/m_TxtProgress \"0/1\"", screen);
+				}
 			}
 		}
 
@@ -273,7 +280,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayTimeCountsEachMinuteOnce()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				game.Do("wait 61");
 				game.Do("click MainPanel/m_BtnTask");
@@ -303,12 +310,25 @@ namespace Game.Tests
 		#endregion
 
 		#region helpers
-		private static string NewSave()
+		/// <summary>
+		/// The end of a window over all the day but its first and last second: any time is inside.
+		/// </summary>
+		private const string AllDay = "23:59:59";
+
+		/// <summary>
+		/// A server of the test's own whose two time-limited windows run from 00:00 to end,
+		/// Beijing time.
+		/// </summary>
+		private static RewardServer TimeTaskServer(string end)
 		{
-			using (var game = GameSession.NewPlayer())
+			return StartServer(c =>
 			{
-				return game.SaveDir;
-			}
+				foreach (string n in new[] { "1", "2" })
+				{
+					c["all"]["timetaskconfig"]["start_time" + n] = "00:00";
+					c["all"]["timetaskconfig"]["end_time" + n] = end;
+				}
+			});
 		}
 
 		/// <summary>
@@ -322,38 +342,6 @@ namespace Game.Tests
 				d["signData"]["signCount"] = day - 1;
 				d["signData"]["passDay"] = -1;
 			});
-		}
-
-		private static void Edit(string save, string file, Action<JsonNode> edit)
-		{
-			string path = Path.Combine(save, file + ".json");
-			JsonNode node = JsonNode.Parse(File.ReadAllText(path));
-			edit(node);
-			File.WriteAllText(path, node.ToJsonString());
-		}
-
-		/// <summary>
-		/// Points given on the reward server, as a mission the server pays.
-		/// </summary>
-		private static void GivePoints(string save, int points)
-		{
-			string user = (string)JsonNode.Parse(File.ReadAllText(Path.Combine(save, "CreditLocalData.json")))["userId"];
-			using (var http = new HttpClient())
-			{
-				var body = new StringContent("{\"mission_id\":\"daily_dropcoin\",\"bonus\":" + points + "}", Encoding.UTF8, "application/json");
-				http.PostAsync(GameSession.ServerUrl + "/v1/users/" + user + "/missions", body).Result.EnsureSuccessStatusCode();
-			}
-		}
-
-		private static int Coins(string screen)
-		{
-			string line = Line(screen, "MainPanel/m_TxtCoins");
-			return int.Parse(line.Substring(line.IndexOf(':') + 1).TrimEnd('"'));
-		}
-
-		private static string Line(string screen, string path)
-		{
-			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Contains(path + " ")) ?? "";
 		}
 		#endregion
 	}

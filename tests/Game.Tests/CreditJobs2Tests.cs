@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Ixberex;
 using SydaTia.Game;
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
@@ -26,7 +25,7 @@ namespace Game.Tests
 		[Fact]
 		public void JackpotDrawsUntilTheChancesRunOutThenShowsTheTip()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				game.Do("click MainPanel/m_BtnAct");
 				Assert.Contains("text " + Jackpot + "m_TextDrawNum \"当前剩余8次机会\"", game.Screen());
@@ -129,7 +128,7 @@ namespace Game.Tests
 		public void EggDrawAndEggBreakSpendTheirDailyCountsKeptAfterARestart()
 		{
 			string save;
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				save = game.SaveDir;
 				game.Do("open CreditUI.CreditDrawPanel");
@@ -161,8 +160,8 @@ namespace Game.Tests
 		[Fact]
 		public void InvitedPlayerBindsTheInvitersCodeAndAWrongCodeShowsTheServersMessage()
 		{
-			using (var inviter = GameSession.NewPlayer())
-			using (var invited = GameSession.NewPlayer())
+			using (var inviter = NewPlayer())
+			using (var invited = NewPlayer())
 			{
 				inviter.Do("click MainPanel/m_BtnInvite");
 				string line = Line(inviter.Screen(), "CreditInvitationPanel/m_TxtCode");
@@ -192,12 +191,10 @@ namespace Game.Tests
 		[Fact]
 		public void RankingMergesTheServersUsersWithTheRemoteOnesAndShowsTheOwnPlace()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				// Points above the remote users' and most test players', so the place is on the list.
-				game.Do("open UIID.OfflinePanel 50000");
-				game.Do("click OfflinePanel/m_BtnConfirm");
-				game.Do("wait 1");
+				game.EarnOffline(50000);
 				string name = Line(game.Screen(), "MainPanel/m_TxtUserName").Split('"')[1];
 				game.Do("click MainPanel/m_BtnRank");
 				string screen = game.Screen();
@@ -214,7 +211,7 @@ namespace Game.Tests
 		[Fact]
 		public void WithdrawOfATierTakesThePointsAndClosesTheTierAtItsLimit()
 		{
-			using (var game = WechatPlayer())
+			using (var game = NewPlayer(wechat: true))
 			{
 				OpenWithdraw(game);
 				game.Do("click CreditWithdrawPanel/m_BtnWithdraw");
@@ -222,9 +219,7 @@ namespace Game.Tests
 				game.Do("click CreditWithdrawPanel/m_BtnBack");
 
 				// Away for 1000 s, the offline reward doubled by its ad: 2000 points.
-				game.Do("open UIID.OfflinePanel 1000");
-				game.Do("click OfflinePanel/m_BtnConfirm");
-				game.Do("wait 1");
+				game.EarnOffline(1000);
 				game.Do("click CreditMainPanel/m_BtnWithdraw");
 				game.Do("toggle CreditWithdrawPanel/m_ToggleGroup/Tier1 on");
 				game.Do("click CreditWithdrawPanel/m_BtnWithdraw");
@@ -259,7 +254,7 @@ namespace Game.Tests
 		[Fact]
 		public void CreditMainPanelButtonsOpenTheirPanelsAndTheAdBonusPaysOnceADay()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				game.Do("open CreditUI.CreditTopEntryPanel");
 				game.Do("click CreditTopEntryPanel/m_BtnEnter");
@@ -292,7 +287,7 @@ namespace Game.Tests
 		[Fact]
 		public void PopUpPrizeCoinPaysItsAmount()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				game.Do("open CreditUI.CreditPopPrizePanel");
 				game.Do("wait 1");
@@ -307,7 +302,7 @@ namespace Game.Tests
 		[Fact]
 		public void OfflineRewardPaysItsAmountAndStarRewardAddsBallChances()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				game.Do("open UIID.OfflinePanel 300");
 				Assert.Contains("text OfflinePanel/m_TxtReward \"+300壕气值\"", game.Screen());
@@ -327,7 +322,7 @@ namespace Game.Tests
 		public void SettingsKeepMusicAndVibrationOffAfterARestartAndOpenTheLinks()
 		{
 			string save;
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				save = game.SaveDir;
 				game.Do("open UIID.SettingPanel");
@@ -350,7 +345,7 @@ namespace Game.Tests
 		[Fact]
 		public void LogoutRequestIsRefusedUntickedAndSentTicked()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				game.Do("open UIID.SettingPanel");
 				game.Do("click SettingPanel/m_BtnLogout");
@@ -400,13 +395,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TiersAboveThreeYuanNeedTheInvitationsAndAGuestMustBindWechat()
+		public void TiersAboveThreeYuanNeedTheInvitationsAndAGuestBindsWechatToWithdraw()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
-				game.Do("open UIID.OfflinePanel 25000");
-				game.Do("click OfflinePanel/m_BtnConfirm");
-				game.Do("wait 1");
+				game.EarnOffline(25000);
 				OpenWithdraw(game);
 				game.Do("toggle CreditWithdrawPanel/m_ToggleGroup/Tier3 on");
 				game.Do("click CreditWithdrawPanel/m_BtnWithdraw");
@@ -421,53 +414,23 @@ namespace Game.Tests
 				string screen = game.Screen();
 				Assert.Contains("float \"请先绑定微信账号！\"", screen);
 				Assert.Contains("金豆:51000", screen);
+
+				// Binding WeChat from the form lets the same withdraw through.
+				game.Do("click " + Commit + "m_BtnBind");
+				game.Do("wait 1");
+				game.Do("click " + Commit + "m_BtnWithdraw");
+				game.Do("wait 1");
+				Assert.Contains("金豆:48000", game.Screen());
 			}
 		}
 		#endregion
 
 		#region helpers
-		private static string NewSave()
-		{
-			using (var game = GameSession.NewPlayer())
-			{
-				return game.SaveDir;
-			}
-		}
-
-		private static GameSession WechatPlayer()
-		{
-			var game = new GameSession();
-			game.Do("click CreditPrivacyPanel/m_BtnAgree");
-			game.Do("toggle CreditLoginPanel/m_ToggleAgree on");
-			game.Do("click CreditLoginPanel/m_BtnLogin");
-			game.Do("wait 3");
-			return game;
-		}
-
 		private static void OpenWithdraw(GameSession game)
 		{
 			game.Do("open CreditUI.CreditTopEntryPanel");
 			game.Do("click CreditTopEntryPanel/m_BtnEnter");
 			game.Do("click CreditMainPanel/m_BtnWithdraw");
-		}
-
-		private static void Edit(string save, string file, Action<JsonNode> edit)
-		{
-			string path = Path.Combine(save, file + ".json");
-			JsonNode node = JsonNode.Parse(File.ReadAllText(path));
-			edit(node);
-			File.WriteAllText(path, node.ToJsonString());
-		}
-
-		private static string Line(string screen, string path)
-		{
-			return screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Contains(path + " ")) ?? "";
-		}
-
-		private static int Coins(string screen)
-		{
-			string line = Line(screen, "MainPanel/m_TxtCoins");
-			return int.Parse(line.Substring(line.IndexOf(':') + 1).TrimEnd('"'));
 		}
 		#endregion
 	}

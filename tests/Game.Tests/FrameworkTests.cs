@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Ixberex;
-using Proyecto26;
 using SydaTia.Game;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,42 +9,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>
-	/// Tests that run the project's classes in this process, on the Unity stand-in's one scene and
-	/// the singletons: one at a time, never beside each other.
-	/// </summary>
-	[CollectionDefinition("InProcess", DisableParallelization = true)]
-	public class InProcess
-	{
-		/// <summary>
-		/// Points this process's save folder at a new one and the game at the stand-in server.
-		/// </summary>
-		public static string NewSave(string channel = "local")
-		{
-			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("persistentDataPath", dir);
-			Environment.SetEnvironmentVariable("creditServerUrl", GameSession.ServerUrl);
-			Environment.SetEnvironmentVariable("remoteConfUrl", GameSession.ServerUrl);
-			Environment.SetEnvironmentVariable("sdkChannel", channel);
-			return dir;
-		}
-
-		/// <summary>
-		/// Runs frames for that much game time, each after the web requests on the wire have answered.
-		/// </summary>
-		public static void Run(float seconds)
-		{
-			for (int i = (int)Math.Round(seconds * 60); i > 0; i--)
-			{
-				while (RestClient.InFlight > 0)
-				{
-					System.Threading.Thread.Sleep(1);
-				}
-				Engine.Frame();
-			}
-		}
-	}
-
 	[Collection("InProcess")]
 	public class FrameworkTests
 	{

@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
@@ -23,7 +21,7 @@ namespace Game.Tests
 			string saveDir;
 			Ball merged;
 			int score;
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				saveDir = game.SaveDir;
 				game.Do("click DailyRewardsPanel/m_BtnClose");
@@ -63,7 +61,7 @@ namespace Game.Tests
 		[Fact]
 		public void SpecialBallButtonsSpendAChanceAndWithNoneLeftAnAdAddsOne()
 		{
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				game.Do("click DailyRewardsPanel/m_BtnClose");
 				game.Do("touch 500 640");
@@ -323,34 +321,6 @@ namespace Game.Tests
 		}
 
 		#region helpers
-		private struct Ball
-		{
-			public string Handle;
-			public int Level;
-			public float X, Y;
-		}
-
-		private static readonly Regex s_Ball = new Regex(@"body (\d+) BallPre tag=\S+ skin=ball_(\d+) at \(([-\d.]+), ([-\d.]+),");
-
-		/// <summary>
-		/// The normal balls on the screen, in the scene's order: the board, then the ball in hand.
-		/// </summary>
-		private static List<Ball> Balls(string screen)
-		{
-			return s_Ball.Matches(screen).Select(m => new Ball
-			{
-				Handle = m.Groups[1].Value,
-				Level = int.Parse(m.Groups[2].Value),
-				X = float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture),
-				Y = float.Parse(m.Groups[4].Value, CultureInfo.InvariantCulture),
-			}).ToList();
-		}
-
-		private static int Coins(string screen)
-		{
-			return int.Parse(Regex.Match(screen, "m_TxtCoins \"金豆:(\\d+)\"").Groups[1].Value);
-		}
-
 		/// <summary>
 		/// Merges the pairs board[from], board[from + 1], ... one after the other, each contact
 		/// 0.27 s after the last (or with the given wait between them), then lets the combo window end.
@@ -363,27 +333,6 @@ namespace Game.Tests
 				game.Do(between);
 			}
 			game.Do("wait 1");
-		}
-
-		/// <summary>
-		/// A new player started again on a save whose board holds balls of these levels in a row
-		/// below the drop line (y -100), with that progress and a best score of 100.
-		/// </summary>
-		private static GameSession WithBoard(int progress, params int[] levels)
-		{
-			string saveDir;
-			using (var first = GameSession.NewPlayer())
-			{
-				saveDir = first.SaveDir;
-			}
-			string balls = string.Join(",", levels.Select((level, i) =>
-				$"{{\"level\":{level},\"posVec\":\"{10 + 20 * i},-100,0\",\"rotVec\":\"0,0,0\"}}"));
-			File.WriteAllText(Path.Combine(saveDir, "GameData.json"),
-				$"{{\"gamingData\":{{\"chapter\":1,\"score\":100,\"bestScore\":100,\"progressScore\":{progress}}},\"lstBall\":[{balls}]}}");
-			var game = new GameSession(saveDir);
-			game.Do("wait 3");
-			game.Do("click DailyRewardsPanel/m_BtnClose");
-			return game;
 		}
 		#endregion
 	}

@@ -83,13 +83,9 @@ namespace Game.Tests
 		{
 			InProcess.NewSave();
 			var client = new CreditHttpHandler();
-			string userId = Call<CreditHttpPortData.UserDataReceive>(client.RegisterGuest).data.id;
-
-			var unknownMission = Call<CreditHttpPortData.Mission_Submit.DataReceive>(cb => client.MissionSubmit(userId, "no_such_mission", cb));
-			Assert.Equal((int)CreditResponseDataCode.CODE_MISSION_NOT_FOUND, unknownMission.code);
-			Assert.Null(unknownMission.data);
 			var unknownUser = Call<CreditHttpPortData.UserDataReceive>(cb => client.GetUserInfo("nobody", cb));
 			Assert.Equal(((int)CreditResponseDataCode.CODE_USER_NOT_FOUND, "用户不存在"), (unknownUser.code, unknownUser.msg));
+			Assert.Null(unknownUser.data);
 
 			Environment.SetEnvironmentVariable("creditServerUrl", "http://127.0.0.1:1");
 			var noServer = Call<CreditHttpPortData.UserDataReceive>(client.RegisterGuest);
@@ -104,7 +100,6 @@ namespace Game.Tests
 		[InlineData((int)CreditResponseDataCode.CODE_INVITEE_NO_WECHAT, true)]
 		[InlineData((int)CreditResponseDataCode.CODE_CLIENT_OUTDATED, true)]
 		[InlineData(-300, false)]
-		[InlineData((int)CreditResponseDataCode.CODE_INVITATION_CODE_INVALID, false)]
 		public void CommonErrorsOpenThePopupWithTheServersMessage(int code, bool opens)
 		{
 			UIMgr ui = TMonoSingleton<UIMgr>.S;

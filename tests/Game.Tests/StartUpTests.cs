@@ -1,4 +1,5 @@
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
@@ -9,7 +10,7 @@ namespace Game.Tests
 		{
 			string saveDir;
 			string first;
-			using (var game = GameSession.NewPlayer())
+			using (var game = NewPlayer())
 			{
 				saveDir = game.SaveDir;
 				Assert.Contains("body 3 BallPre", game.Screen());
@@ -37,28 +38,12 @@ namespace Game.Tests
 		[Fact]
 		public void WechatLoginRegistersAWechatUser()
 		{
-			using (var game = new GameSession())
+			using (var game = NewPlayer(wechat: true))
 			{
-				game.Do("click CreditPrivacyPanel/m_BtnAgree");
-				game.Do("toggle CreditLoginPanel/m_ToggleAgree on");
-				game.Do("click CreditLoginPanel/m_BtnLogin");
-				game.Do("wait 3");
 				string screen = game.Screen();
 				Assert.Contains("text MainPanel/m_TxtUserName \"微信用户", screen);
 				Assert.Contains("text MainPanel/m_TxtCoins \"金豆:1000\"", screen);
 			}
-		}
-
-		private static string Line(string screen, string name)
-		{
-			foreach (string line in screen.Split('\n'))
-			{
-				if (line.Contains(name))
-				{
-					return line.Trim();
-				}
-			}
-			return name;
 		}
 	}
 }

@@ -34,6 +34,7 @@ namespace SydaTia.Game
 
 			TSingleton<CreditServerMgr>.S.Init();
 			TSingleton<EventSystem>.S.Register(CreditEventID.OnCreditUserInfoFetched, OnUserInfoFetched);
+			TSingleton<EventSystem>.S.Register(CreditEventID.OnCreditUserWechatLogined, OnWechatLogined);
 			TSingleton<CreditServerMgr>.S.InitUserInfo(TMonoSingleton<PlatformLoginMgr>.S.loginCode);
 			TSingleton<CreditServerMgr>.S.GetServerTime();
 			TSingleton<CreditRemoteConfMgr>.S.Init();
@@ -51,7 +52,7 @@ namespace SydaTia.Game
 		{
 			TDTableMetaData[] tables =
 			{
-				TDConstTable.metaData, TDCreditConstTable.metaData, TDBallInfoTable.metaData,
+				TDCreditConstTable.metaData, TDBallInfoTable.metaData,
 				TDCoinsRewardTable.metaData, TDCoinsRewardLowTable.metaData, TDCreditLanguageTable.metaData,
 				TDCreditSignTable.metaData, TDCreditTaskTable.metaData, TDSlotTable.metaData,
 				TDCreditWheelTable.metaData, TDCreditWithdrawTable.metaData, TDCreditPrizeTable.metaData,
@@ -68,12 +69,21 @@ namespace SydaTia.Game
 		}
 
 		/// <summary>
-		/// The withdraw tiers and the invitation record need the user id, so they are fetched once
+		/// The withdraw tiers need the user id, so they are fetched once
 		/// the user is known.
 		/// </summary>
 		private void OnUserInfoFetched(int key, params object[] args)
 		{
 			TSingleton<CreditServerMgr>.S.GetWithdrawInfos();
+		}
+
+		/// <summary>
+		/// A WeChat login after the game has started (the withdraw panels' bind buttons) binds
+		/// WeChat to the player's account.
+		/// </summary>
+		private void OnWechatLogined(int key, params object[] args)
+		{
+			TSingleton<CreditServerMgr>.S.BindUserWechat(CreditHttpConfig.wxAppid, args[0].ToString());
 		}
 	}
 }

@@ -9,10 +9,6 @@ namespace SydaTia.Game
     /// </summary>
     public static class TDCreditLanguageTable
     {
-        private static void CompleteRowAdd(TDCreditLanguage tdData)
-        {
-        }
-
         #region ==== 运行时公开方法 ====
 
         /// <summary>
@@ -46,10 +42,6 @@ namespace SydaTia.Game
                 _memberInstance.ReadRow(_fileStreamReader, _filedIndexArray);
                 //添加
                 OnAddRow(_memberInstance);
-                //数据恢复到默认状态
-                _memberInstance.Reset();
-                //一行添加完成
-                CompleteRowAdd(_memberInstance);
             }
 
             Log.i(string.Format("Parse Success {0}", nameof(TDCreditLanguage)));
@@ -65,10 +57,6 @@ namespace SydaTia.Game
             }
 
             m_DataCache.Add(_key, memberInstance);
-        }
-        public static void Reload(byte[] fileData)
-        {
-            Parse(fileData);
         }
         #endregion
 

@@ -15,12 +15,6 @@ namespace SydaTia.Game
         private string m_Title;
         #endregion
 
-        #region Constructor and Reset
-        public void Reset()
-        {
-        }
-        #endregion
-
         #region public attribute
 
         public int id

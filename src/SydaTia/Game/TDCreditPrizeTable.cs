@@ -10,10 +10,6 @@ namespace SydaTia.Game
     /// </summary>
     public static class TDCreditPrizeTable
     {
-        private static void CompleteRowAdd(TDCreditPrize tdData)
-        {
-        }
-
         #region ==== 运行时公开方法 ====
 
         public static TDTableMetaData metaData => m_MetaData;
@@ -34,10 +30,6 @@ namespace SydaTia.Game
                 _memberInstance.ReadRow(_fileStreamReader, _filedIndexArray);
                 //添加
                 OnAddRow(_memberInstance);
-                //数据恢复到默认状态
-                _memberInstance.Reset();
-                //一行添加完成
-                CompleteRowAdd(_memberInstance);
             }
 
             Log.i(string.Format("Parse Success {0}", nameof(TDCreditPrize)));
@@ -55,18 +47,6 @@ namespace SydaTia.Game
 
             m_DataCache.Add(_key, memberInstance);
             m_DataList.Add(memberInstance);
-        }
-        public static void Reload(byte[] fileData)
-        {
-            Parse(fileData);
-        }
-
-        public static int count
-        {
-            get
-            {
-                return m_DataCache.Count;
-            }
         }
         public static List<TDCreditPrize> dataList => m_DataList;
         public static TDCreditPrize GetData(int key)

@@ -14,12 +14,6 @@ namespace SydaTia.Game
         private EInt m_NeedPt = 0;
         #endregion
 
-        #region Constructor and Reset
-        public void Reset()
-        {
-        }
-        #endregion
-
         #region public attribute
 
         public int id

@@ -9,10 +9,6 @@ namespace SydaTia.Game
     /// </summary>
     public static class TDCreditWithdrawTable
     {
-        private static void CompleteRowAdd(TDCreditWithdraw tdData)
-        {
-        }
-
         #region ==== 运行时公开方法 ====
 
         public static TDTableMetaData metaData => m_MetaData;
@@ -33,10 +29,6 @@ namespace SydaTia.Game
                 _memberInstance.ReadRow(_fileStreamReader, _filedIndexArray);
                 //添加
                 OnAddRow(_memberInstance);
-                //数据恢复到默认状态
-                _memberInstance.Reset();
-                //一行添加完成
-                CompleteRowAdd(_memberInstance);
             }
 
             Log.i(string.Format("Parse Success {0}", nameof(TDCreditWithdraw)));
@@ -54,10 +46,6 @@ namespace SydaTia.Game
 
             m_DataCache.Add(_key, memberInstance);
             m_DataList.Add(memberInstance);
-        }
-        public static void Reload(byte[] fileData)
-        {
-            Parse(fileData);
         }
 
         public static List<TDCreditWithdraw> dataList => m_DataList;

@@ -1,11 +1,10 @@
 namespace SydaTia.Game
 {
     /// <summary>
-    /// Panel ids of the game. The prefab and panel class of each id are named like the member.
-    /// UI ids live in ranges of their own (EngineUI 1.., UIID 10.., CreditUI 400001..), so
-    /// FindTopPanel&lt;int&gt;() names one panel: 17 is LevelPassPanel, which GamingPanel does not
-    /// open again over itself, and 400023 is CreditUI.CreditRedpackPanel, whose own mix ad can be
-    /// clicked over DailyRewardsPanel, which then keeps its ad.
+    /// Panel ids of the game; the prefab and panel class of each id are named like the member.
+    /// Each UI-id enum has its own range (EngineUI 1.., UIID 10.., CreditUI 400001..), as
+    /// GamingPanel and DailyRewardsPanel compare FindTopPanel&lt;int&gt;() with 17 (LevelPassPanel)
+    /// and 400023 (CreditUI.CreditRedpackPanel).
     /// </summary>
     public enum UIID
     {

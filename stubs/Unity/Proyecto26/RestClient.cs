@@ -33,19 +33,7 @@ namespace Proyecto26
 
     public class RequestException : Exception
     {
-        public RequestException(string message, bool isHttpError, bool isNetworkError, long statusCode, string response)
-            : base(message)
-        {
-            IsHttpError = isHttpError;
-            IsNetworkError = isNetworkError;
-            StatusCode = statusCode;
-            Response = response;
-        }
-
-        public bool IsHttpError { get; }
-        public bool IsNetworkError { get; }
-        public long StatusCode { get; }
-        public string Response { get; }
+        public RequestException(string message) : base(message) { }
     }
 
     public static class RestClient
@@ -74,11 +62,9 @@ namespace Proyecto26
                 ResponseHelper response = await Send(options);
                 Engine.Post(() =>
                 {
-                    bool networkError = response.StatusCode == 0;
-                    bool httpError = !networkError && (response.StatusCode < 200 || response.StatusCode >= 300);
-                    if (!networkError && !httpError) promise.Resolve(response);
+                    if (response.StatusCode >= 200 && response.StatusCode < 300) promise.Resolve(response);
                     else if (retries < options.Retries) After(options.RetrySecondsDelay, () => Attempt(options, promise, retries + 1));
-                    else promise.Reject(new RequestException(response.Error, httpError, networkError, response.StatusCode, response.Text));
+                    else promise.Reject(new RequestException(response.Error));
                 });
                 Interlocked.Decrement(ref s_InFlight);
             });

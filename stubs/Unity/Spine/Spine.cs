@@ -7,23 +7,14 @@ namespace Spine
 {
     public class Animation
     {
-        public Animation(string name, float duration) { Name = name; Duration = duration; }
-        public string Name { get; }
-        public float Duration { get; }
+        public float Duration { get; } = 1f;
     }
 
-    public class TrackEntry
-    {
-        public Animation Animation { get; internal set; }
-        public bool Loop { get; internal set; }
-    }
+    public class TrackEntry { }
 
     public class AnimationState
     {
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
-        {
-            return new TrackEntry { Animation = new Animation(animationName, 1f), Loop = loop };
-        }
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) { return new TrackEntry(); }
     }
 
     public class Skin
@@ -34,7 +25,7 @@ namespace Spine
 
     public class SkeletonData
     {
-        public Animation FindAnimation(string animationName) { return new Animation(animationName, 1f); }
+        public Animation FindAnimation(string animationName) { return new Animation(); }
     }
 
     public class Skeleton
@@ -54,7 +45,7 @@ namespace Spine.Unity
         public Skeleton skeleton => m_Skeleton ??= new Skeleton();
     }
 
-    public class SkeletonGraphic : MaskableGraphic
+    public class SkeletonGraphic : Graphic
     {
         public string startingAnimation;
         public bool startingLoop;

@@ -16,16 +16,14 @@ namespace UnityEngine.UI
         public virtual void SetNativeSize() { }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = "";
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] private Sprite m_Sprite;
 
@@ -69,12 +67,6 @@ namespace UnityEngine.UI
         [SerializeField] private ToggleGroup m_Group;
         [SerializeField] private bool m_IsOn;
 
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set { m_Group?.Unregister(this); m_Group = value; if (IsActive()) m_Group?.Register(this); }
-        }
-
         public bool isOn { get => m_IsOn; set => Set(value); }
 
         /// <summary>Stand-in only: a pointer click, which flips the toggle. Returns false when it does not take it.</summary>
@@ -102,15 +94,14 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        // As in Unity: in a group one toggle stays on (unless the group allows none), and a toggle
-        // turning on turns the others off.
+        // As in Unity: in a group one toggle stays on, and a toggle turning on turns the others off.
         private void Set(bool value)
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
             if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
             {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (m_IsOn || !m_Group.AnyTogglesOn())
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
@@ -122,10 +113,7 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
         private readonly List<Toggle> m_Toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
 
         public Toggle GetActive() { return m_Toggles.Find(t => t.isOn); }
 
@@ -187,7 +175,7 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { PreferredSize }
 
         [SerializeField] private FitMode m_VerticalFit;
 

@@ -93,7 +93,7 @@ namespace UnityEngine
                 copy = Activator.CreateInstance(type, true);
                 return true;
             }
-                        if (value is Array array)
+            if (value is Array array)
             {
                 Array a = Array.CreateInstance(type.GetElementType(), array.Length);
                 for (int i = 0; i < array.Length; i++)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering and animation components (UnityEngine: Canvas, Camera, Animator, Renderer, MeshRenderer).
+// Stand-in for Unity's rendering and animation components (UnityEngine: Canvas, Camera, Animator, MeshRenderer).
 // Nothing is drawn or animated: they hold the values set on them.
 namespace UnityEngine
 {
@@ -16,10 +16,8 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { }
     }
 
-    public class Renderer : Component
+    public class MeshRenderer : Component
     {
         public bool enabled { get; set; } = true;
     }
-
-    public class MeshRenderer : Renderer { }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop. Engine is stand-in-only API: the start program and tests drive
-// frames, input and physics contacts through it. Time is Unity's clock, advanced by Engine.Frame.
+// frames and physics contacts through it. Time is Unity's clock, advanced by Engine.Frame.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -34,20 +34,10 @@ namespace UnityEngine
         /// <summary>Queues work onto the frame loop, from any thread; it runs at the start of the next frame.</summary>
         public static void Post(Action action) { s_Posted.Enqueue(action); }
 
-        /// <summary>Runs frames of 1/60 s until this much game time has passed.</summary>
-        public static void Run(float seconds)
-        {
-            for (double left = seconds; left > 1e-6; left -= 1.0 / 60)
-            {
-                Frame((float)Math.Min(1.0 / 60, left));
-            }
-        }
-
         /// <summary>Runs one frame: time, posted work, contacts, Start, Update, coroutines, Updating, LateUpdate, end of frame, destroys.</summary>
         public static void Frame(float dt = 1f / 60f)
         {
             Time.Advance(dt);
-            Input.NextFrame();
             for (int n = s_Posted.Count; n > 0 && s_Posted.TryDequeue(out Action action); n--) Safe(action);
             var stays = s_Stays.ToArray();
             s_Stays.Clear();
@@ -98,9 +88,6 @@ namespace UnityEngine
             s_Stays.Add(new KeyValuePair<GameObject, GameObject>(a, b));
         }
 
-        /// <summary>Presses a key: Input.GetKeyDown(key) is true during the next frame (the back key is KeyCode.Escape).</summary>
-        public static void PressKey(KeyCode key) { Input.s_Pressed.Add(key); }
-
         /// <summary>Sends OnApplicationQuit to every live behaviour, as the player does on exit.</summary>
         public static void Quit()
         {
@@ -135,7 +122,7 @@ namespace UnityEngine
             Collider2D mine = self.GetComponent<Collider2D>(), theirs = other.GetComponent<Collider2D>();
             bool trigger = (mine != null && mine.isTrigger) || (theirs != null && theirs.isTrigger);
             if (trigger && phase != "Enter") return;
-            object arg = trigger ? (object)theirs : new Collision2D(other, theirs);
+            object arg = trigger ? (object)theirs : new Collision2D(other);
             foreach (MonoBehaviour b in self.GetComponents<MonoBehaviour>())
             {
                 if (b.m_Awoken) Send(b, trigger ? "OnTriggerEnter2D" : "OnCollision" + phase + "2D", arg);
@@ -324,7 +311,6 @@ namespace UnityEngine
             if (c.m_Wait is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame || Time.frameCount <= c.m_YieldFrame) return false;
             if (c.m_Wait is WaitForSeconds) return Time.time >= c.m_WakeAt;
-            if (c.m_Wait is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= c.m_WakeAt;
             if (c.m_Wait is Coroutine other) return other.m_Done;
             return true;
         }
@@ -362,7 +348,6 @@ namespace UnityEngine
                 c.m_Wait = y;
                 c.m_YieldFrame = Time.frameCount;
                 if (y is WaitForSeconds w) c.m_WakeAt = Time.time + w.m_Seconds;
-                else if (y is WaitForSecondsRealtime r) c.m_WakeAt = Time.realtimeSinceStartup + r.m_Seconds;
                 return;
             }
         }
@@ -375,9 +360,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        /// <summary>The stand-in's real time is the unscaled frame time, so runs are repeatable.</summary>
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
@@ -385,7 +367,6 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            unscaledTime += dt;
             frameCount++;
         }
     }

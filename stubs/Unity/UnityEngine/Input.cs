@@ -1,6 +1,4 @@
-// Stand-in for Unity's keyboard input (UnityEngine: Input, KeyCode). Keys are pressed through Engine.PressKey.
-using System.Collections.Generic;
-
+// Stand-in for Unity's keyboard input (UnityEngine: Input, KeyCode). The player has no keys, so none is ever down.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -10,17 +8,6 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-
-        /// <summary>True during the frame after Engine.PressKey(key).</summary>
-        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-
-        internal static void NextFrame()
-        {
-            s_Down.Clear();
-            s_Down.UnionWith(s_Pressed);
-            s_Pressed.Clear();
-        }
+        public static bool GetKeyDown(KeyCode key) { return false; }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
             return ax && ay ? ReferenceEquals(x, y) : ax == ay;
         }
         public static bool operator !=(Object x, Object y) { return !(x == y); }
-        public static implicit operator bool(Object o) { return IsAlive(o); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && !IsAlive(this); }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -37,10 +36,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return Cloner.Instantiate(original, null, true); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Cloner.Instantiate(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, worldPositionStays);
-        }
     }
 
     public class Component : Object
@@ -56,7 +51,6 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
     }
 
@@ -102,8 +96,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_InScene; // false for prefab templates from Resources (assets)
         private readonly Transform m_Transform;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, true) { }
 

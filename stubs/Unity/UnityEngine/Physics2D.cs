@@ -2,9 +2,9 @@
 // Nothing is simulated: bodies and colliders hold their values; contacts come from Engine.Collide, hits from Engine.RaycastTarget.
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyType2D { Dynamic, Kinematic }
 
     public class Rigidbody2D : Component
     {
@@ -28,21 +28,14 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        internal Collision2D(GameObject other, Collider2D collider)
-        {
-            gameObject = other;
-            this.collider = collider;
-        }
+        internal Collision2D(GameObject other) { transform = other.transform; }
 
-        public GameObject gameObject { get; }
-        public Transform transform { get { return gameObject.transform; } }
-        public Collider2D collider { get; }
+        public Transform transform { get; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics2D

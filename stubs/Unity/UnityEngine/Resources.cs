@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources and assets (UnityEngine: Resources, TextAsset, Sprite, AudioClip, Material).
+// Stand-in for Unity's Resources and assets (UnityEngine: Resources, TextAsset, Sprite).
 // Resources/ next to the program holds the text assets and the view files (Resources/Views/<Name>.view) that
 // stand in for prefabs; a prefab without a view is a blank object carrying the MonoBehaviour of its name.
 using System;
@@ -18,11 +18,9 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         /// <summary>A text file (.txt, .json, .bytes) as TextAsset; a view or a MonoBehaviour class of the last
         /// path segment as a prefab template; any other asset as a blank placeholder named like it.</summary>
-        public static Object Load(string path, Type type)
+        private static Object Load(string path, Type type)
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(TextAsset) || type == typeof(Object))
@@ -34,10 +32,9 @@ namespace UnityEngine
                 }
                 if (type == typeof(TextAsset)) return null;
             }
-            if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type))
+            if (type == typeof(GameObject) || type == typeof(Object))
             {
                 GameObject prefab = Prefabs.Load(name);
-                if (prefab != null && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
                 if (prefab != null || type != typeof(Object)) return prefab;
             }
             string key = type.FullName + ":" + path;
@@ -55,8 +52,6 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
         public byte[] bytes { get { return m_Bytes; } }
@@ -72,10 +67,6 @@ namespace UnityEngine
 
     /// <summary>Art is a blank placeholder named like the asset.</summary>
     public class Sprite : Object { }
-
-    public class AudioClip : Object { }
-
-    public class Material : Object { }
 
     // Prefab templates: view files, the blank fill of serialized references, type lookup by simple name.
     internal static class Prefabs
