@@ -30,20 +30,7 @@ namespace Ixberex
                 items.Add(item);
             }
 
-            int total = 0;
-            items.ForEach(p => total += p.weight);
-            int value = RandomHelper.Range(0, total);
-            for (int i = 0; i < items.Count; i++)
-            {
-                if (value < items[i].weight)
-                {
-                    return items[i].id;
-                }
-
-                value -= items[i].weight;
-            }
-
-            return items[items.Count - 1].id;
+            return RandomHelper.PickByWeight(items, p => p.weight).id;
         }
     }
 }

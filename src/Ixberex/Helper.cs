@@ -79,6 +79,26 @@ namespace Ixberex
 		{
 			return UnityEngine.Random.Range(min, max);
 		}
+
+		/// <summary>
+		/// One of items, picked by weight; the last one when the weights add up to 0, the default
+		/// when there are none.
+		/// </summary>
+		public static T PickByWeight<T>(List<T> items, Func<T, int> weight)
+		{
+			int total = 0;
+			items.ForEach(p => total += weight(p));
+			int value = Range(0, total);
+			foreach (T item in items)
+			{
+				if (value < weight(item))
+				{
+					return item;
+				}
+				value -= weight(item);
+			}
+			return items.Count > 0 ? items[items.Count - 1] : default(T);
+		}
 	}
 
 	public static class DateFormatHelper

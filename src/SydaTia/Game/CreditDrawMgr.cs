@@ -19,20 +19,7 @@ namespace SydaTia.Game
             List<TDCreditDrawRule> rules = TDCreditDrawRuleTable.dataList.FindAll(p =>
                 p.limitCount <= 0 || drawData.lstDrawnIds.FindAll(id => id == p.id).Count < p.limitCount);
 
-            int total = 0;
-            rules.ForEach(p => total += p.weight);
-            int value = RandomHelper.Range(0, total);
-            for (int i = 0; i < rules.Count; i++)
-            {
-                if (value < rules[i].weight)
-                {
-                    return rules[i].id;
-                }
-
-                value -= rules[i].weight;
-            }
-
-            return rules[rules.Count - 1].id;
+            return RandomHelper.PickByWeight(rules, p => p.weight).id;
         }
 
         /// <summary>
@@ -74,20 +61,8 @@ namespace SydaTia.Game
             drawData.dailyBreakCount--;
             drawData.SetDataDirty();
 
-            int total = 0;
-            TDDrawItemTable.dataList.ForEach(p => total += p.weight);
-            int value = RandomHelper.Range(0, total);
-            for (int i = 0; i < TDDrawItemTable.dataList.Count; i++)
-            {
-                if (value < TDDrawItemTable.dataList[i].weight)
-                {
-                    return (int) TDDrawItemTable.dataList[i].amount;
-                }
-
-                value -= TDDrawItemTable.dataList[i].weight;
-            }
-
-            return 0;
+            TDDrawItem item = RandomHelper.PickByWeight(TDDrawItemTable.dataList, p => p.weight);
+            return item == null ? 0 : (int) item.amount;
         }
     }
 }
