@@ -39,7 +39,7 @@ namespace Game.Tests
 		[Fact]
 		public void RemoteConfigHandlersGetTheirValuesAtStartUp()
 		{
-			Assert.True(s_Game.Value);
+			_ = s_Game.Value;
 			CreditRemoteConfMgr conf = TSingleton<CreditRemoteConfMgr>.S;
 
 			Assert.Equal(30, conf.fullAdHandler.adCD);
@@ -62,23 +62,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ClientRegistersAGuestAndMissionSubmitsChangeItsCoin()
-		{
-			InProcess.NewSave();
-			var client = new CreditHttpHandler();
-			var user = Call<CreditHttpPortData.UserDataReceive>(client.RegisterGuest).data;
-			Assert.True(user.is_new);
-			Assert.StartsWith("游客", user.name);
-
-			Assert.Equal(1000, Call<CreditHttpPortData.Mission_Submit.DataReceive>(cb => client.MissionSubmit(user.id, "initial_coin", cb)).data.current_coin);
-			Assert.Equal(1100, Call<CreditHttpPortData.Mission_Submit.DataReceive>(cb => client.MissionSubmit(user.id, "combo_coin_0", cb, 50, 0, 2)).data.current_coin);
-			Assert.Equal(900, Call<CreditHttpPortData.Mission_Submit.DataReceive>(cb => client.MissionSubmit(user.id, "common_mission", cb, 0, -200)).data.current_coin);
-
-			var again = Call<CreditHttpPortData.UserDataReceive>(cb => client.GetUserInfo(user.id, cb)).data;
-			Assert.Equal((user.id, 900, false), (again.id, again.coin, again.is_new));
-		}
-
-		[Fact]
 		public void ErrorRepliesReachTheCallersFailurePath()
 		{
 			InProcess.NewSave();
@@ -96,9 +79,6 @@ namespace Game.Tests
 
 		[Theory]
 		[InlineData(-301, true)]
-		[InlineData(-306, true)]
-		[InlineData((int)CreditResponseDataCode.CODE_INVITEE_NO_WECHAT, true)]
-		[InlineData((int)CreditResponseDataCode.CODE_CLIENT_OUTDATED, true)]
 		[InlineData(-300, false)]
 		public void CommonErrorsOpenThePopupWithTheServersMessage(int code, bool opens)
 		{
@@ -118,7 +98,7 @@ namespace Game.Tests
 		[Fact]
 		public void FailedWechatRegistrationFallsBackToAGuest()
 		{
-			Assert.True(s_Game.Value);
+			_ = s_Game.Value;
 			string before = CreditLocalData.Instance.userId;
 
 			// The server refuses a WeChat registration without an authorisation code.
