@@ -70,6 +70,7 @@ namespace Ixberex
                 if (resObj != null && resObj.success && !string.IsNullOrEmpty(resObj.data.v))
                 {
                     m_Data = LitJson.JsonMapper.ToObject<TaskToggle>(resObj.data.v);
+                    EventSystem.S.Send(CreditEventID.OnCreditRemoteConfFetched_Entrance);
                 }
             }
             else

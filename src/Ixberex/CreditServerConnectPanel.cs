@@ -37,6 +37,7 @@ namespace Ixberex
 		{
 			base.OnClose();
 			m_ImgLoading.DOKill();
+			CleanTimer();
 		}
 
 		private void OnConnectTimeout(int count)

@@ -97,6 +97,11 @@ namespace SydaTia.Player
                     if (!float.TryParse(arg, out float seconds)) return "usage: wait SECONDS";
                     Step((int)Math.Round(seconds * 60));
                     return null;
+                case "back":
+                    Input.keyDown = KeyCode.Escape;
+                    Step(1);
+                    Input.keyDown = null;
+                    break;
                 case "open":
                     return Open(words);
                 case "screen":
@@ -105,7 +110,7 @@ namespace SydaTia.Player
                 case "quit":
                     return null;
                 default:
-                    return "unknown command " + words[0] + " (click, toggle, type, touch, tap, collide, wait, open, screen, quit)";
+                    return "unknown command " + words[0] + " (click, toggle, type, touch, tap, collide, back, wait, open, screen, quit)";
             }
             Step(FramesPerCommand);
             return null;

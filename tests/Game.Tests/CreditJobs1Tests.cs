@@ -174,6 +174,17 @@ namespace Game.Tests
 				Assert.StartsWith("panel CreditTaskPanel", screen);
 				Assert.DoesNotContain("panel DailyRewardsPanel", screen);
 			}
+
+			// Tasks closed for this version hide Task and Draw and the daily rewards, also when the
+			// entrance config never answers.
+			using (var server = StartServer(c => { c["all"]["task_close"]["task_close_version"] = "1.0.0"; c["all"].AsObject().Remove("entrance_close"); }))
+			using (var game = NewPlayer(serverUrl: server.Url))
+			{
+				string screen = game.Screen();
+				Assert.DoesNotContain("panel DailyRewardsPanel", screen);
+				Assert.DoesNotContain("MainPanel/m_BtnTask", screen);
+				Assert.DoesNotContain("MainPanel/m_BtnDraw", screen);
+			}
 		}
 
 		[Fact]

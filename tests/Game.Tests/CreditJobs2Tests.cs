@@ -77,11 +77,17 @@ namespace Game.Tests
 				Assert.Contains(More + "Task1/m_TitleTxt \"升到3级\"", screen);
 			}
 
-			// The claimed task keeps its own id in the save, so the next start loads it.
+			// The claimed task keeps its own id in the save, so the next start loads it. On the next
+			// day the ad task, at its cap the day before, pays again.
+			Edit(save, "CreditJackpotData", d => d["m_ADTask"]["current"] = 11);
+			Edit(save, "PlayerPrefs", p => p["Credit_StartDate"] = DateTime.Parse((string)p["Credit_StartDate"]).AddDays(-1).ToString("yyyy-MM-dd"));
 			using (var game = new GameSession(save))
 			{
 				game.Do("click MainPanel/m_BtnAct");
 				Assert.Contains(More + "Task2/m_TitleTxt \"升到3级\"", game.Screen());
+				game.Do("click " + More + "Task37/m_GetBtn");
+				game.Do("wait 1");
+				Assert.Contains(Jackpot + "m_TextDrawNum \"当前剩余9次机会\"", game.Screen());
 			}
 		}
 
@@ -107,8 +113,9 @@ namespace Game.Tests
 				Assert.DoesNotContain("panel CreditPrizeAddressPanel", screen);
 			}
 
-			// Ten phone pieces open the address form, which keeps what was typed, and claim the phone.
-			Edit(save, "CreditJackpotData", d => { d["m_PhoneChip"] = 10; d["m_TotalPhoneChip"] = 10; });
+			// Ten phone pieces open the address form, which keeps what was typed, and claim the phone
+			// without the coin-bag pieces.
+			Edit(save, "CreditJackpotData", d => { d["m_PhoneChip"] = 10; d["m_TotalPhoneChip"] = 10; d["m_TotalCoinsChip"] = 10; });
 			using (var game = new GameSession(save))
 			{
 				game.Do("click MainPanel/m_BtnAct");
@@ -120,7 +127,9 @@ namespace Game.Tests
 				game.Do("click CreditPrizeAddressPanel/m_BtnBack");
 				game.Do("click " + Jackpot + "m_PrizeGroup/PrizePhone/m_RequestButton");
 				game.Do("wait 1");
-				Assert.Contains(Jackpot + "m_PrizeGroup/PrizePhone/m_Label \"手机碎片:0/10\"", game.Screen());
+				string screen = game.Screen();
+				Assert.Contains(Jackpot + "m_PrizeGroup/PrizePhone/m_Label \"手机碎片:0/10\"", screen);
+				Assert.Contains(Jackpot + "m_PrizeGroup/PrizeCoinBag/m_Label \"金豆礼包碎片:10/10\"", screen);
 			}
 		}
 
@@ -185,6 +194,13 @@ namespace Game.Tests
 				screen = inviter.Screen();
 				Assert.Contains("text CreditInvitationPanel/m_TxtStatus \"1<size=24>人</size>\"", screen);
 				Assert.Contains("text CreditInvitationPanel/m_TxtReward \"1000<size=24>金豆</size>\"", screen);
+
+				// The jackpot's invite task now pays 2 phone pieces.
+				inviter.Do("click CreditInvitationPanel/m_BtnBack");
+				inviter.Do("click MainPanel/m_BtnAct");
+				inviter.Do("click " + More + "Task38/m_GetBtn");
+				inviter.Do("wait 1");
+				Assert.Contains(Jackpot + "m_PrizeGroup/PrizePhone/m_Label \"手机碎片:2/10\"", inviter.Screen());
 			}
 		}
 
@@ -241,6 +257,8 @@ namespace Game.Tests
 				screen = game.Screen();
 				Assert.Contains("text CreditCommonPopPanel/m_TxtWarning \"该档位提现次数已用完\"", screen);
 				Assert.DoesNotContain("panel CreditServerConnectPanel", screen);
+				game.Do("wait 11");
+				Assert.DoesNotContain("网络超时", game.Screen());
 				game.Do("click CreditCommonPopPanel/m_BtnBack");
 				game.Do("click " + Commit + "m_BtnBack");
 				game.Do("click CreditWithdrawPanel/m_BtnBack");
@@ -339,6 +357,8 @@ namespace Game.Tests
 				Assert.Contains("toggle SettingPanel/m_ToggleButtonMusic/m_Toggle off", screen);
 				Assert.Contains("toggle SettingPanel/m_ToggleButtonVibrate/m_Toggle off", screen);
 				Assert.Contains("toggle MainPanel/m_ToggleSound off", screen);
+				game.Do("back");
+				Assert.DoesNotContain("panel SettingPanel", game.Screen());
 			}
 		}
 

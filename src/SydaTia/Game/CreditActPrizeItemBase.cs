@@ -24,7 +24,7 @@ namespace SydaTia.Game
                 m_Data == null)
                 return;
 
-            // Prize 1 spends phone chips. Ten are deducted only when RequestAward succeeds.
+            // Each prize spends its own pieces: ten, and only when RequestAward succeeds.
             if (m_Prize.id == 1)
             {
                 if (m_Data.RequestAward(DataClassHandler<CreditJackpotData>.data.m_TotalPhoneChip))
@@ -32,9 +32,9 @@ namespace SydaTia.Game
                     DataClassHandler<CreditJackpotData>.data.AddPhoneChips(-10);
                 }
             }
-            else
+            else if (m_Data.RequestAward(DataClassHandler<CreditJackpotData>.data.m_TotalCoinsChip))
             {
-                m_Data.RequestAward(DataClassHandler<CreditJackpotData>.data.m_TotalCoinsChip);
+                DataClassHandler<CreditJackpotData>.data.AddCoinBagPiece(-10);
             }
         }
 

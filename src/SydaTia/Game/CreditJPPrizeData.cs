@@ -71,10 +71,6 @@ namespace SydaTia.Game
             }
 
             TSingleton<EventSystem>.S.Send<CreditEventID>(CreditEventID.OnCreditTaskRewardGet, this.portId);
-            // Always deducts a fixed 10 coin-bag pieces, whatever goal is. AddCoinBagPiece refuses
-            // it when the balance would go below 0, yet the request has already been sent
-            // and true is returned.
-            DataClassHandler<CreditJackpotData>.data.AddCoinBagPiece(-10);
 
             return true;
         }

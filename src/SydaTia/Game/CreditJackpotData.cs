@@ -135,6 +135,11 @@ namespace SydaTia.Game
             // adding to it, and restarts the ad-task counter.
             m_DrawCount = drawDailySupply;
             m_ADTask.current = 0;
+            // A task that was at its cap at load got no handler then; it gets one now.
+            if (m_ADTask.handler == null)
+            {
+                m_ADTask.BindConf();
+            }
             SetDataDirty();
             TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditDrawCountUpdate);
         }

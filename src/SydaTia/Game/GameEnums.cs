@@ -49,7 +49,7 @@ namespace SydaTia.Game
 	{
 		// The ad task, paid after a rewarded ad (CreditJackpotData keeps it as m_ADTask).
 		public const int ContinueTime = 1;
-		// The invite task (m_CreditInviteList).
-		public const int LeftTime = 2;
+		// A task out of stock, whose claim only says so. The invite task (2) is not one: it pays.
+		public const int LeftTime = 3;
 	}
 }

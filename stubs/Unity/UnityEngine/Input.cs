@@ -1,4 +1,5 @@
-// Stand-in for Unity's keyboard input (UnityEngine: Input, KeyCode). The player has no keys, so none is ever down.
+// Stand-in for Unity's keyboard input (UnityEngine: Input, KeyCode). The only key is the back key, which
+// the start program's `back` command holds down for one frame.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -8,6 +9,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        // The key held down during the current frame, set by the start program.
+        public static KeyCode? keyDown;
+
+        public static bool GetKeyDown(KeyCode key) { return keyDown == key; }
     }
 }
