@@ -128,8 +128,8 @@ namespace Ixberex
 						Timer.S.Cancel(m_CoinRwdTimerId);
 					}
 
-					// Polls every second with no end until the network is found unreachable, then
-					// shows the tip once and stops itself.
+					// Polls every second until the server confirms the coins (AddCoinReward) or the
+					// network is found unreachable, then shows the tip once and stops itself.
 					m_CoinRwdTimerId = Timer.S.Post2Really(count =>
 					{
 						if (Application.internetReachability == NetworkReachability.NotReachable)
@@ -218,6 +218,7 @@ namespace Ixberex
 				UIMgr.S.OpenPanel<CreditUI>(CreditUI.CreditJackpotPopPanel, m_RwdId, conf, str);
 				
 				CloseNetTip();
+				Timer.S.Cancel(m_CoinRwdTimerId);
 				
 				if (m_IsTest)
 				{

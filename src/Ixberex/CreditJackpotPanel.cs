@@ -445,7 +445,7 @@ namespace Ixberex
 			if (useSpe == true)
 			{ str += "!\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~"; }
 			for (int i = 0; i < length; i++)
-			{ s += str.Substring(r.Next(0, str.Length - 1), 1); }
+			{ s += str.Substring(r.Next(0, str.Length), 1); }
 			return s;
 		}
 

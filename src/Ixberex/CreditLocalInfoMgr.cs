@@ -87,6 +87,7 @@ namespace Ixberex
         {
             Log.w("InitWithEmptyData");
             strPt = "0";
+            m_PtCount = new BigInteger(strPt);
             achievementData = new CreditAchieveData();
             taskData = new CreditDailyTaskData();
             wheelData = new CreditWheelData();
@@ -136,8 +137,7 @@ namespace Ixberex
             withdrawData.SetDirtyRecorder(CreditLocalInfoMgr.dataDirtyRecorder);
             withdrawData.InitAll();
             signData.SetDirtyRecorder(CreditLocalInfoMgr.dataDirtyRecorder);
-            // drawData reports to the player info recorder, not to the credit one.
-            drawData.SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
+            drawData.SetDirtyRecorder(CreditLocalInfoMgr.dataDirtyRecorder);
         }
 
         public void ResetData()

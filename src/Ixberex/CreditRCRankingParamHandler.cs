@@ -33,11 +33,9 @@ namespace Ixberex
             {
                 Debug.Log(response.Text);
                 var resObj = JsonMapper.ToObject<RemoteConfResponse>(response.Text);
-                // The whole raw body is stored before the success check, so a failed reply body
-                // also replaces the cache.
-                PlayerPrefs.SetString("remote_conf_rankingusers", response.Text);
                 if (resObj != null && resObj.success && !string.IsNullOrEmpty(resObj.data.v))
                 {
+                    PlayerPrefs.SetString("remote_conf_rankingusers", response.Text);
                     m_Data = JsonMapper.ToObject<RankParamsResponse>(resObj.data.v);
                     ExtractParams();
                     EventSystem.S.Send(CreditEventID.OnCreditRemoteConfFetched_Ranking);

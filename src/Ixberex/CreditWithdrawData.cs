@@ -50,7 +50,7 @@ namespace Ixberex
 
         /// <summary>
         /// Server data replaces every option; the points needed are the ratio times the amount,
-        /// e.g. 10000 times 0.3 gives 3000, cut to an int.
+        /// e.g. 10000 times 0.3 gives 3000, rounded to an int.
         /// </summary>
         public void UpdateNetData(int ratio, CreditHttpPortData.Get_Withdraw_Info.SubData data)
         {
@@ -64,7 +64,7 @@ namespace Ixberex
                 item.cash = data.missions[i].amount;
                 item.text = data.missions[i].text;
                 item.desc = data.missions[i].description;
-                item.needPt = (int) (ratio * data.missions[i].amount);
+                item.needPt = (int) System.Math.Round(ratio * data.missions[i].amount);
                 item.missionId = data.missions[i].id;
                 item.limit = data.missions[i].limit;
                 item.close = false;

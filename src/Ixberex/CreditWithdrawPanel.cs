@@ -142,8 +142,8 @@ namespace Ixberex
                     m_WithdrawItems[i].gameObject.SetActive(false);
                 }
             }
-            // Needs at least one open tier; with none, m_CurItem stays null here.
-            m_TxtNeed.text = $"所需金豆 {m_CurItem.needPt}";
+            // With no open tier, m_CurItem stays null and no amount is shown.
+            m_TxtNeed.text = $"所需金豆 {m_CurItem?.needPt}";
         }
 
         private List<CreditWithdrawItemData> GetItemDataBySuf(string substring)
@@ -176,7 +176,7 @@ namespace Ixberex
                 else
                 {
                     // Tiers of 3 or less in cash skip the invite requirement.
-                    if (m_CurItem.cash <= 3)
+                    if (m_CurItem?.cash <= 3)
                     {
                         m_CanWithdraw = true;
                     }

@@ -184,6 +184,9 @@ namespace Game.Tests
 				Assert.DoesNotContain("panel DailyRewardsPanel", screen);
 				Assert.DoesNotContain("MainPanel/m_BtnTask", screen);
 				Assert.DoesNotContain("MainPanel/m_BtnDraw", screen);
+				// Opened again, the main screen keeps them hidden.
+				game.Do("open UIID.MainPanel");
+				Assert.DoesNotContain("MainPanel/m_BtnTask", game.Screen());
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Ixberex;
 using SydaTia.Game;
 using Xunit;
@@ -88,6 +89,16 @@ namespace Game.Tests
 				game.Do("click " + More + "Task37/m_GetBtn");
 				game.Do("wait 1");
 				Assert.Contains(Jackpot + "m_TextDrawNum \"当前剩余9次机会\"", game.Screen());
+			}
+
+			// The tenth view, left unpaid when the game ended, is paid on the next start.
+			Edit(save, "CreditJackpotData", d => { d["m_ADTask"]["current"] = 10; d["m_ADTask"]["completed"] = true; });
+			using (var game = new GameSession(save))
+			{
+				game.Do("click MainPanel/m_BtnAct");
+				game.Do("click " + More + "Task37/m_GetBtn");
+				game.Do("wait 1");
+				Assert.Contains(Jackpot + "m_TextDrawNum \"当前剩余10次机会\"", game.Screen());
 			}
 		}
 
@@ -266,6 +277,18 @@ namespace Game.Tests
 				screen = game.Screen();
 				Assert.DoesNotContain("m_ToggleGroup/Tier1", screen);
 				Assert.Contains("text CreditWithdrawPanel/m_TxtNeed \"所需金豆 10000\"", screen);
+			}
+
+			// With no tiers saved and the server out of reach, the panel opens with none.
+			string save = NewSave();
+			Edit(save, "CreditLocalData", d => d["withdrawData"]["lstItems"] = new JsonArray());
+			using (var game = new GameSession(save, serverUrl: "http://127.0.0.1:1"))
+			{
+				game.Do("wait 3");
+				OpenWithdraw(game);
+				string screen = game.Screen();
+				Assert.StartsWith("panel CreditWithdrawPanel", screen);
+				Assert.DoesNotContain("m_ToggleGroup/Tier", screen);
 			}
 		}
 

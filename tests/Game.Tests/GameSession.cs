@@ -27,12 +27,21 @@ namespace Game.Tests
 
 		private readonly Process m_Process;
 		private readonly BlockingCollection<string> m_Lines = new BlockingCollection<string>();
+		private readonly ConcurrentQueue<string> m_Log = new ConcurrentQueue<string>();
 
 		public string SaveDir { get; }
 
 		public static string ServerUrl => s_Server.Value.Url;
 
-		public GameSession(string saveDir = null, string channel = "local", string serverUrl = null)
+		/// <summary>
+		/// The game's log (its standard error) so far.
+		/// </summary>
+		public string Log => string.Join("\n", m_Log);
+
+		/// <summary>
+		/// locale: the device's language and number format (LC_ALL), e.g. de_DE.UTF-8.
+		/// </summary>
+		public GameSession(string saveDir = null, string channel = "local", string serverUrl = null, string locale = null)
 		{
 			SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
@@ -48,9 +57,13 @@ namespace Game.Tests
 			start.Environment["remoteConfUrl"] = serverUrl ?? ServerUrl;
 			start.Environment["sdkChannel"] = channel;
 			start.Environment["TZ"] = "Asia/Shanghai";
+			if (locale != null)
+			{
+				start.Environment["LC_ALL"] = locale;
+			}
 			m_Process = Process.Start(start);
 			m_Process.OutputDataReceived += (s, e) => { if (e.Data != null) m_Lines.Add(e.Data); };
-			m_Process.ErrorDataReceived += (s, e) => { };
+			m_Process.ErrorDataReceived += (s, e) => { if (e.Data != null) m_Log.Enqueue(e.Data); };
 			m_Process.BeginOutputReadLine();
 			m_Process.BeginErrorReadLine();
 			Read();

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 using static Game.Tests.GameSession;
 
@@ -55,6 +56,20 @@ namespace Game.Tests
 				Assert.Contains(Balls(screen), b => b.X == merged.X && b.Level == merged.Level);
 				Assert.Equal(5, Balls(screen).Count);
 				Assert.Contains($"text GamingPanel/m_TxtCurScore \"得分: {score}\"", screen);
+			}
+
+			// On a device whose numbers take a decimal comma, the ball comes back where it was.
+			string commaSave = NewSave();
+			using (var game = new GameSession(commaSave, locale: "de_DE.UTF-8"))
+			{
+				game.Do("wait 3");
+				game.Do("click DailyRewardsPanel/m_BtnClose");
+				game.Do("touch 300 401");
+				Assert.Contains("at (72,14, 0,00, 0,00)", game.Screen());
+			}
+			using (var game = new GameSession(commaSave, locale: "de_DE.UTF-8"))
+			{
+				Assert.Contains("at (72,14, 0,00, 0,00)", game.Screen());
 			}
 		}
 
@@ -234,6 +249,11 @@ namespace Game.Tests
 				game.Do("wait 90");
 				Chain(game, board, 14, 3);
 				Assert.StartsWith("panel CreditRedpackPopPanel", game.Screen());
+				// Left by its back button, the red packet takes its ad away with it.
+				game.Do("click CreditRedpackPopPanel/m_OPenPackButton");
+				game.Do("wait 1");
+				game.Do("click CreditRedPacketPanel/m_BackPanel");
+				Assert.True(SpinWait.SpinUntil(() => game.Log.Contains("mix view RedPackMixView hidden"), 5000));
 			}
 		}
 

@@ -35,11 +35,11 @@ namespace SydaTia.Game
         /// </summary>
         public static Sequence PlayJellyEffect(Transform transform, float s, float dur, int loop = -1)
         {
-            // Each half lasts 0.1 s, so one cycle takes 0.2 s. The peak is relative to the current
+            // Each half lasts dur, so one cycle takes twice dur. The peak is relative to the current
             // scale: with s = 1.2 and scale 2, it peaks at 2.4.
             var scale = transform.localScale;
-            var sequence = DOTween.Sequence().Append(transform.DOScale(scale * s, .1f))
-                .Append(transform.DOScale(scale, .1f)).SetEase(Ease.InOutBounce).SetLoops(loop);
+            var sequence = DOTween.Sequence().Append(transform.DOScale(scale * s, dur))
+                .Append(transform.DOScale(scale, dur)).SetEase(Ease.InOutBounce).SetLoops(loop);
 
             return sequence;
         }

@@ -50,7 +50,8 @@ namespace SydaTia.Game
             {
                 return;
             }
-            if (other.transform.GetComponent<BallBase>() != null)
+            // A ball already merging is left alone; a later contact upgrades it.
+            if (other.transform.GetComponent<BallBase>() != null && !other.transform.GetComponent<BallBase>().isUnderMerge)
             {
                 var otherBall = other.transform.GetComponent<BallBase>();
                 // The touched ball is marked as holder and under merge, so that its Upgrade takes

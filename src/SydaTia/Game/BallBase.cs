@@ -70,7 +70,7 @@ namespace SydaTia.Game
                 // Skip if the ball was recycled or disabled in the meantime.
                 if (gameObject.activeInHierarchy)
                 {
-                    PlayAnim(AnimType.Idle);
+                    m_Anim.SetInteger("State", (int) AnimType.Idle);
                     m_Anim.speed = 1;
                     onFinish?.Invoke();
                 }
@@ -339,7 +339,7 @@ namespace SydaTia.Game
             ChangeTo128(false);
             int dropCoin = PlayerInfoMgr.GetCoinByTable(CoinScene.CollectCoin);
             // Caps the coin value at 2999.
-            if (dropCoin>3000)
+            if (dropCoin>=3000)
             {
                 dropCoin = 2999;
             }

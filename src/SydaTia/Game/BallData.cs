@@ -1,3 +1,4 @@
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -23,14 +24,14 @@ namespace SydaTia.Game
             Vector3 pos = ball.transform.position;
             // Four decimals per component, for example "1.2500,-3.0000,0.0000".
             posVec = string.Format("{0},{1},{2}"
-                , pos.x.ToString("f4")
-                , pos.y.ToString("f4")
-                , pos.z.ToString("f4"));
+                , pos.x.ToString("f4", CultureInfo.InvariantCulture)
+                , pos.y.ToString("f4", CultureInfo.InvariantCulture)
+                , pos.z.ToString("f4", CultureInfo.InvariantCulture));
             Vector3 rot = ball.transform.eulerAngles;
             rotVec = string.Format("{0},{1},{2}"
-                , rot.x.ToString("f4")
-                , rot.y.ToString("f4")
-                , rot.z.ToString("f4"));
+                , rot.x.ToString("f4", CultureInfo.InvariantCulture)
+                , rot.y.ToString("f4", CultureInfo.InvariantCulture)
+                , rot.z.ToString("f4", CultureInfo.InvariantCulture));
             SetDataDirty();
         }
     }

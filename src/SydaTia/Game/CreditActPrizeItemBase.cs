@@ -43,9 +43,19 @@ namespace SydaTia.Game
             m_Prize = TDCreditPrizeTable.GetData(id);
             // The prize id is also the index into the jackpot prize list.
             m_Data = DataClassHandler<CreditJackpotData>.data.GetCreditJPPrizeDatas()[id];
+            // Unregistering before registering keeps repeated InitItem calls from adding the
+            // handlers twice.
+            TSingleton<EventSystem>.S.UnRegister(CreditEventID.OnJackPotActDone, OnJackpotActDone);
+            TSingleton<EventSystem>.S.UnRegister(CreditEventID.OnActValueChanged, OnActValueChanged);
             TSingleton<EventSystem>.S.Register(CreditEventID.OnJackPotActDone, OnJackpotActDone);
             TSingleton<EventSystem>.S.Register(CreditEventID.OnActValueChanged, OnActValueChanged);
             UpdateUI();
+        }
+
+        private void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(CreditEventID.OnJackPotActDone, OnJackpotActDone);
+            TSingleton<EventSystem>.S.UnRegister(CreditEventID.OnActValueChanged, OnActValueChanged);
         }
 
         private void OnActValueChanged(int key, params object[] param)

@@ -242,7 +242,8 @@ namespace SydaTia.Game
                 hasChance = false;
                 return;
             }
-            handler.DORunTime();
+            // A task loaded at its cap has no handler, so no wait follows its last view.
+            handler?.DORunTime();
             DataClassHandler<CreditJackpotData>.data.AddDrawnCount(1);
             // completed and rewarded are cleared so the task can be claimed again after the next
             // view.
@@ -287,11 +288,11 @@ namespace SydaTia.Game
                 return;
             }
 
-            // The invite reward pays 2 phone fragments. It neither clears hasChance nor marks the
-            // record dirty.
+            // The invite reward pays 2 phone fragments. It does not clear hasChance.
             rewarded = true;
             //post邀请奖励领到完成
             DataClassHandler<CreditJackpotData>.data.AddPhoneChips(2);
+            SetDataDirty();
         }
 
         public override void CheckProcess()

@@ -807,14 +807,14 @@ namespace SydaTia.Game
 
         private void UpdateDrawInfo(int key, params object[] args)
         {
-            // Shows the remaining daily break count; m_TxtLeft is refreshed only when the panel
-            // opens.
+            // Shows the remaining daily break count, when the panel opens and after each break.
             m_TxtLeft.text = string.Format("剩余{0}次", DataClassHandler<CreditLocalData>.data.drawData.dailyBreakCount);
         }
 
         private void OnServerCallback(int key, params object[] args)
         {
             ResetDraw();
+            UpdateDrawInfo(0);
         }
 
         public override BackKeyCodeResult OnBackKeyDown()

@@ -90,12 +90,14 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// A lock for the ad task marks the item as claimed, which disables its button.
+        /// A lock for the ad task marks the item holding that task as claimed, which disables its
+        /// button.
         /// </summary>
         private void OnCreditLockChance(int key, params object[] param)
         {
             if (param != null && param.Length > 0
-                              && param[0].ToString().Equals(DataClassHandler<CreditJackpotData>.data.m_ADTask.portId))
+                              && param[0].ToString().Equals(DataClassHandler<CreditJackpotData>.data.m_ADTask.portId)
+                              && M_JPdata.portId == DataClassHandler<CreditJackpotData>.data.m_ADTask.portId)
             {
                 M_JPdata.rewarded = true;
                 UpdateUI();

@@ -43,5 +43,10 @@ namespace SydaTia.Game
             m_ADView.HideAd();
             CloseSelfPanel();
         }
+        protected override void OnClose()
+        {
+            m_ADView.HideAd();
+            base.OnClose();
+        }
     }
 }

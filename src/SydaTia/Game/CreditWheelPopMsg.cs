@@ -11,7 +11,8 @@ namespace SydaTia.Game
         public void ShowMsg(string color,string msg)
         {
             gameObject.SetActive(true);
-            // The message hides itself after 1 second.
+            // The message hides itself after 1 second; an earlier message's timer is cancelled.
+            TMonoSingleton<Timer>.S.Cancel(m_CancleID);
             m_CancleID = TMonoSingleton<Timer>.S.Post2Scale(v =>
             {
                 gameObject.SetActive(false);

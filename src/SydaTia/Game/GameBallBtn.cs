@@ -23,6 +23,11 @@ namespace SydaTia.Game
             RefreshUI();
         }
 
+        void OnDestroy(){
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnUseForceBall, RefreshUI);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnUseAnyBall, RefreshUI);
+        }
+
         /// <summary>
         /// The parameters match the event callback signature. A count of zero swaps the number for
         /// the ad badge.

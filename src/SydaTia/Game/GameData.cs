@@ -106,6 +106,7 @@ namespace SydaTia.Game
 
         public void ResetData()
         {
+            strGameToken = "5000";
             InitWithEmptyData();
         }
         

@@ -36,13 +36,13 @@ namespace SydaTia.Game
         /// </summary>
         public static string[] dicimalToFraction(float inNum)
 		{
-            string[] str = inNum.ToString().Split('.');
+            string[] str = inNum.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
             if (str.Length < 2) return new string[2] { str[0], "1" };
             int n = str[1].Length;
             int ratio = System.Convert.ToInt32(System.Math.Pow(10, n));
             int m_numerator = System.Convert.ToInt32(inNum * ratio);
             //get gcd
-            int tempNum1 = m_numerator;
+            int tempNum1 = System.Math.Abs(m_numerator);
             int tempNum2 = ratio;
             // Euclid's algorithm by subtraction. It stops when both values equal the gcd.
             while (tempNum1 != tempNum2)

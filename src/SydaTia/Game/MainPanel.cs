@@ -90,14 +90,15 @@ namespace SydaTia.Game
             m_ToggleSound.isOn = TMonoSingleton<AudioMgr>.S.isSoundEnable;
 
             // Runs after UpdatePt and overwrites the cash text it set. It also re-shows every
-            // entrance, so remote-config hiding only applies when those events fire after this
-            // point.
+            // entrance, then applies the remote-config hiding already fetched.
             bool isShowWithDrawEntrance = !CustomExtensions.GetSDKChannel().Equals("taptap");
             m_GoTixian.SetActive(isShowWithDrawEntrance);
             m_BtnAct.gameObject.SetActive(isShowWithDrawEntrance);
             m_BtnRank.gameObject.SetActive(isShowWithDrawEntrance);
             m_BtnTask.gameObject.SetActive(isShowWithDrawEntrance);
             m_BtnDraw.gameObject.SetActive(isShowWithDrawEntrance);
+            UpdateEntranceState(0);
+            UpdateTaskState(0);
             
             if (isShowWithDrawEntrance)
             {
@@ -132,7 +133,9 @@ namespace SydaTia.Game
 
         void ShowAct()
         {
-            // Pops to full size, then pulses between 1.0 and 1.1 scale with no end.
+            // Pops to full size, then pulses between 1.0 and 1.1 scale with no end; the pulse of an
+            // earlier open is killed first.
+            m_BtnAct.transform.DOKill();
             m_BtnAct.transform.DOScale(Vector3.one, 0.5f)
                 .SetEase(Ease.OutBack)
                 .OnComplete(() =>

@@ -48,10 +48,11 @@ namespace SydaTia.Game
         private static TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "creditAchievement");
         public static void Parse(byte[] fileData)
         {
-            // Both caches are cleared so a Reload replaces rows instead of merging, but the
-            // server-id dictionary is not cleared here and keeps the old row objects.
+            // All caches are cleared so a Reload replaces rows instead of merging;
+            // InitAchievementServerDict fills the server-id dictionary again.
             m_DataCache.Clear();
             m_DataList.Clear();
+            m_DictServerAchievements.Clear();
 
             var _fileStreamReader = new DataStreamReader(fileData);
             //得到拥有数据的行

@@ -17,7 +17,7 @@ namespace SydaTia.Game
         #region ==== 运行时公开方法 ====
 
         /// <summary>
-        /// Call once after Parse; if a key repeats, the first value is kept and later ones are
+        /// Call after each Parse; if a key repeats, the first value is kept and later ones are
         /// ignored.
         /// </summary>
         public static void InitConst()
@@ -74,10 +74,10 @@ namespace SydaTia.Game
         private static TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "creditConst");
         public static void Parse(byte[] fileData)
         {
-            // Clearing here leaves m_CreditConsts untouched, so values read through GetKey* keep
-            // their old content after a Reload until InitConst is run with a cleared dictionary.
+            // m_CreditConsts is cleared too; InitConst fills it again.
             m_DataCache.Clear();
             m_DataList.Clear();
+            m_CreditConsts.Clear();
 
             var _fileStreamReader = new DataStreamReader(fileData);
             //得到拥有数据的行

@@ -15,7 +15,7 @@ namespace SydaTia.Game
         }
         private static Dictionary<string, TDCreditJPTask> m_DictServerJPTask = new Dictionary<string, TDCreditJPTask>();
         /// <summary>
-        /// Per-type results cached by GetJpTasksByType; nothing in Parse clears it.
+        /// Per-type results cached by GetJpTasksByType; Parse clears it.
         /// </summary>
         public static Dictionary<int, List<TDCreditJPTask>> m_DicJPTask = new Dictionary<int, List<TDCreditJPTask>>();
         private static List<TDCreditJPTask> m_LstJPTask;
@@ -49,7 +49,7 @@ namespace SydaTia.Game
 
         /// <summary>
         /// The first call for a type scans all rows and caches the list, even when it is empty, so
-        /// later calls return that same list and miss rows added by a later Reload.
+        /// later calls return that same list until the next Parse.
         /// </summary>
         public static List<TDCreditJPTask> GetJpTasksByType(int type)
         {
@@ -120,10 +120,11 @@ namespace SydaTia.Game
         private static TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "creditJPTask");
         public static void Parse(byte[] fileData)
         {
-            // Only the id cache and list are cleared; the serverId, per-type and global caches
-            // keep their earlier contents.
             m_DataCache.Clear();
             m_DataList.Clear();
+            m_DictServerJPTask.Clear();
+            m_DicJPTask.Clear();
+            m_LstJPTask = null;
 
             var _fileStreamReader = new DataStreamReader(fileData);
             //得到拥有数据的行

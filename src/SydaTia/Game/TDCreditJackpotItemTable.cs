@@ -58,10 +58,10 @@ namespace SydaTia.Game
         private static TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "creditJackpotItem");
         public static void Parse(byte[] fileData)
         {
-            // The PortId dictionary is not cleared on Parse, so after a Reload it still holds rows
-            // from the earlier load.
+            // The PortId dictionary is cleared too; InitServerDict fills it again.
             m_DataCache.Clear();
             m_DataList.Clear();
+            m_DictServerDrawItem.Clear();
 
             var _fileStreamReader = new DataStreamReader(fileData);
             //得到拥有数据的行
