@@ -40,7 +40,6 @@ namespace SydaTia.Game
         {
             TSingleton<CreditServerMgr>.S.MissionSubmit(CreditUtils.GetStagedMissionId("combo_coin"), m_CoinCount,
                 0, 1);
-            m_ADView.HideAd();
             CloseSelfPanel();
         }
         protected override void OnClose()
