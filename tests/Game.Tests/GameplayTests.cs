@@ -8,7 +8,7 @@ using static Game.Tests.GameSession;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The board's jobs (issue 6) through the start program: BallMgr as GamingPanel starts it.
+	/// The board through the start program: BallMgr as GamingPanel starts it.
 	/// Contacts come from `collide`; a dropped ball stays where the drag put it.
 	/// </summary>
 	public class GameplayTests
@@ -342,7 +342,7 @@ namespace Game.Tests
 
 		#region helpers
 		/// <summary>
-		/// Merges the pairs board[from], board[from + 1], ... one after the other, each contact
+		/// Merges the pairs board[2 * pair], board[2 * pair + 1], ... one after the other, each contact
 		/// 0.27 s after the last (or with the given wait between them), then lets the combo window end.
 		/// </summary>
 		private static void Chain(GameSession game, List<Ball> board, int pair, int count, string between = "wait 0.1")

@@ -16,13 +16,13 @@ namespace Game.Tests
 	/// the announcement, run from the start program; other days are reached by editing the save
 	/// between starts. The time-limited reward's windows come from a server of the test's own.
 	/// </summary>
-	public class CreditJobs1Tests
+	public class CreditSignTaskWheelTests
 	{
 		private const string Sign = "CreditSignPanel/m_SignContainer/";
 		private const string Rows = "CreditTaskPanel/m_GroupDaily/m_Scroll/Content/m_ItemBase(Clone)";
 		private const string TimeTask = "CreditTaskPanel/m_GoAllTimeTask/m_GoDailyTimeTask/m_TimeTaskItem/";
 
-		#region jobs
+		#region features
 		[Fact]
 		public void SignTodaySignsTheDayPaysAndIsRefusedAgainThatDay()
 		{
@@ -361,7 +361,7 @@ namespace Game.Tests
 	}
 
 	[Collection("InProcess")]
-	public class CreditJobs1InProcessTests
+	public class SlotDrawTests
 	{
 		[Fact]
 		public void SlotLandsOnTheFirstRowThePlayerQualifiesForUntilItsLimit()

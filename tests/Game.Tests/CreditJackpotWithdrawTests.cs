@@ -16,13 +16,13 @@ namespace Game.Tests
 	/// would take long to reach (a level, ten fragments, a past round) is written into the save
 	/// between starts.
 	/// </summary>
-	public class CreditJobs2Tests
+	public class CreditJackpotWithdrawTests
 	{
 		private const string Jackpot = "CreditJackpotPanel/";
 		private const string More = Jackpot + "m_MoreContainer/";
 		private const string Commit = "CreditWithdrawCommitPanel/";
 
-		#region jobs
+		#region features
 		[Fact]
 		public void JackpotDrawsUntilTheChancesRunOutThenShowsTheTip()
 		{
@@ -479,9 +479,9 @@ namespace Game.Tests
 	}
 
 	[Collection("InProcess")]
-	public class CreditJobs2InProcessTests
+	public class CreditJackpotDrawTests
 	{
-		public CreditJobs2InProcessTests()
+		public CreditJackpotDrawTests()
 		{
 			InProcess.NewSave();
 			TDTableMetaData[] tables =
