@@ -202,20 +202,20 @@ namespace Ixberex
 		/// </summary>
 		private void AddCoinReward(int key, params object[] args)
 		{
-			// Expects args[0] to be the config key and args[1] the display value; events whose key
-			// has no achievement config are ignored.
+			// Expects args[0] to be the mission id and args[1] the record id; events whose mission
+			// id names no jackpot item are ignored.
 			if (args != null && args.Length > 1)
 			{
-				string conf = args[0].ToString();
-				string str  = args[1].ToString();
-				if (SydaTia.Game.TDCreditJackpotItemTable.GetAchievementConf(conf) == null)
+				string missionId = args[0].ToString();
+				string recordId  = args[1].ToString();
+				if (SydaTia.Game.TDCreditJackpotItemTable.GetServerConf(missionId) == null)
 				{
 					return;
 				}
 
 				m_CoverImg.gameObject.SetActive(false);
 				CallBack();
-				UIMgr.S.OpenPanel<CreditUI>(CreditUI.CreditJackpotPopPanel, m_RwdId, conf, str);
+				UIMgr.S.OpenPanel<CreditUI>(CreditUI.CreditJackpotPopPanel, m_RwdId, missionId, recordId);
 				
 				CloseNetTip();
 				Timer.S.Cancel(m_CoinRwdTimerId);

@@ -345,7 +345,7 @@ namespace Ixberex
 			}, delayTime);
 		}
 
-		private void CountToAddMsgOfIphone()
+		private void CountToAddMsgOfIphonePiece()
 		{
 			float delayTime = RandomHelper.Range(10f, 31f);
 
@@ -358,11 +358,11 @@ namespace Ixberex
 
 			m_ScrollTimeId1 = TMonoSingleton<Timer>.S.Post2Really((count) => {
                 m_ScrollInfoQueue.Enqueue(msgStr);
-				CountToAddMsgOfIphone();
+				CountToAddMsgOfIphonePiece();
 			}, delayTime);
 		}
 
-		private void CountToAddMsgOfIphonePiece()
+		private void CountToAddMsgOfIphone()
 		{
 			float delayTime = RandomHelper.Range(100f, 401f);
 
@@ -375,7 +375,7 @@ namespace Ixberex
 
 			m_ScrollTimeId2 = TMonoSingleton<Timer>.S.Post2Really((count) => {
                 m_ScrollInfoQueue.Enqueue(msgStr);
-				CountToAddMsgOfIphonePiece();
+				CountToAddMsgOfIphone();
 			}, delayTime);
 		}
 
@@ -405,8 +405,8 @@ namespace Ixberex
 
 			m_ScrollBarRoot.SetActive(false);
 			CountToAddMsgOfCoin();
-			CountToAddMsgOfIphone();
 			CountToAddMsgOfIphonePiece();
+			CountToAddMsgOfIphone();
 			CheckShowScrollMsg();
 		}
 

@@ -14,7 +14,7 @@ namespace Ixberex
 		private int m_Reward;
 
         private string m_missionId;
-        private string m_doubleId;
+        private string m_recordId;
         protected override void OnUIInit()
         {
             m_BtnClose.onClick.AddListener(OnClickClose);
@@ -35,7 +35,7 @@ namespace Ixberex
                 if (args.Length > 2)
                 {
                     m_missionId = args[1].ToString();
-                    m_doubleId = args[2].ToString();
+                    m_recordId = args[2].ToString();
                 }
             }
 
@@ -67,14 +67,14 @@ namespace Ixberex
 		private void OpenRewardPanel()
 		{
 			TDCreditJackpotItem tbData = TDCreditJackpotItemTable.GetData(m_Reward);
-			var double_ = tbData.canDouble == 1 ? 2 : 1;
+			var multiple = tbData.canDouble == 1 ? 2 : 1;
             if (tbData.portId == "-1")
             {
                 if (tbData.amount <= 0)
                 {
                     return;
                 }
-                TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.GetPropertyPanel, null, tbData.type, tbData.amount, double_);
+                TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.GetPropertyPanel, null, tbData.type, tbData.amount, multiple);
             }
             else
             {
@@ -82,7 +82,7 @@ namespace Ixberex
                 {
                     return;
                 }
-                TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.GetPropertyPanel, null, tbData.type, tbData.amount, double_, m_missionId, m_doubleId);
+                TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.GetPropertyPanel, null, tbData.type, tbData.amount, multiple, m_missionId, m_recordId);
             }
         }
 

@@ -89,9 +89,9 @@ namespace Ixberex
 			}
 			CanvasScaler scaler = TMonoSingleton<UIMgr>.S.uiRoot.rootCanvas.GetComponent<CanvasScaler>();
 			
-			float radio = Screen.width * 1.0f / scaler.referenceResolution.x;
+			float ratio = Screen.width * 1.0f / scaler.referenceResolution.x;
 			// Example: on a 1080-wide screen with a 720 reference width, y = -100 gives -150.
-			return (int)(y * radio);
+			return (int)(y * ratio);
 		}
 	}
 }

@@ -14,23 +14,23 @@ namespace Ixberex
         /// </summary>
         public bool isOpenBanner => m_Banner == 1;
 
-        private string m_CdKey = "banner";
+        private string m_Key = "banner";
         private int m_Banner = 0;
 
         public CreditRCBannerHandler(string key)
         {
-            m_CdKey = key;
+            m_Key = key;
         }
 
         public override void Init(string channelId)
         {
             base.Init(channelId);
-            FetchAdCD(channelId);
+            FetchBanner(channelId);
         }
 
-        private void FetchAdCD(string channelId = "all")
+        private void FetchBanner(string channelId = "all")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get(m_CdKey, channelId);
+            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get(m_Key, channelId);
             RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 

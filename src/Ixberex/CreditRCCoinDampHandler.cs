@@ -54,7 +54,7 @@ namespace Ixberex
                 var resObj = JsonMapper.ToObject<RemoteConfResponse>(response.Text);
                 if (resObj != null && resObj.success && !string.IsNullOrEmpty(resObj.data.v))
                 {
-                    GetCoinDampingCache(Helper.String2IntArray(resObj.data.v, "|"));
+                    SetCoinDampingCache(Helper.String2IntArray(resObj.data.v, "|"));
                 }
             }
             else
@@ -67,7 +67,7 @@ namespace Ixberex
         /// An empty or null parse keeps the current thresholds, but the event still fires so
         /// listeners are not left waiting.
         /// </summary>
-        public void GetCoinDampingCache(int[] array)
+        public void SetCoinDampingCache(int[] array)
         {
             if (array != null && array.Length != 0)
             {

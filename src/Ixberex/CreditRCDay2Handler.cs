@@ -21,10 +21,10 @@ namespace Ixberex
         public override void Init(string channelId)
         {
             base.Init(channelId);
-            FetchAdCD(channelId);
+            FetchDay2Open(channelId);
         }
 
-        private void FetchAdCD(string channelId = "all")
+        private void FetchDay2Open(string channelId = "all")
         {
             var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get(m_Key, channelId);
             RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);

@@ -80,14 +80,14 @@ namespace Ixberex
         public override void Init(string channelId)
         {
             base.Init(channelId);
-            FetchActParams(channelId);
+            FetchEntranceClose(channelId);
         }
 
         /// <summary>
         /// This default channel differs from the "all" used by other handlers; it only matters when
         /// no channel is passed.
         /// </summary>
-        private void FetchActParams(string channelId = "bytedance")
+        private void FetchEntranceClose(string channelId = "bytedance")
         {
             var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("entrance_close", channelId);
             RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);

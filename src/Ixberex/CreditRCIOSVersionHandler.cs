@@ -47,13 +47,13 @@ namespace Ixberex
         public override void Init(string channelId)
         {
             base.Init(channelId);
-            FetchActParams(channelId);
+            FetchAppExamine(channelId);
         }
 
         /// <summary>
         /// The "ios" default only applies when no channel is passed.
         /// </summary>
-        private void FetchActParams(string channelId = "ios")
+        private void FetchAppExamine(string channelId = "ios")
         {
             var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("AppExamine", channelId);
             RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);

@@ -51,10 +51,10 @@ namespace Ixberex
         public override void Init(string channelId)
         {
             base.Init(channelId);
-            FetchActParams(channelId);
+            FetchAnnouncement(channelId);
         }
 
-        private void FetchActParams(string channelId = "bytedance")
+        private void FetchAnnouncement(string channelId = "bytedance")
         {
             var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("announcement", channelId);
             RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);

@@ -49,14 +49,14 @@ namespace Ixberex
         public override void Init(string channelId)
         {
             base.Init(channelId);
-            FetchActParams(channelId);
+            FetchTaskClose(channelId);
         }
 
         /// <summary>
         /// Capitalised "All" differs from the "all" used elsewhere; it only applies when no channel
         /// is passed.
         /// </summary>
-        private void FetchActParams(string channelId = "All")
+        private void FetchTaskClose(string channelId = "All")
         {
             var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("task_close", channelId);
             RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);

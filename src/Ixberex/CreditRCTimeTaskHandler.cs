@@ -73,7 +73,7 @@ namespace Ixberex {
         public override void Init(string channelId) {
             base.Init(channelId);
 
-            FetchActParams(channelId);
+            FetchTimeTaskConfig(channelId);
         }
 
 
@@ -81,7 +81,7 @@ namespace Ixberex {
         /// Failures are only logged, so m_Data keeps its previous value and the defaults stay in
         /// effect.
         /// </summary>
-        private void FetchActParams(string channelId = "All") {
+        private void FetchTimeTaskConfig(string channelId = "All") {
             Proyecto26.RestClient.Request(TSingleton<CreditRemoteConfMgr>.S.GetRequestHelper_Get("timetaskconfig", channelId)).Then(response => {
                 if(response.StatusCode == 200 && string.IsNullOrEmpty(response.Error)) {
                     RemoteConfResponse rcResponse = JsonMapper.ToObject<RemoteConfResponse>(response.Text);

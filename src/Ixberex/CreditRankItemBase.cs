@@ -13,9 +13,9 @@ namespace Ixberex
 		[SerializeField] private Text  m_TxtName;
 		[SerializeField] private Text  m_TxtValue;
 
-		public void SetItem(Ixberex.AbstractPanel panel, int id , CreditRankPanel.RankData data)
+		public void SetItem(Ixberex.AbstractPanel panel, int index , CreditRankPanel.RankData data)
 		{
-			switch (id)
+			switch (index)
 			{
 				case 0:
 					m_ImgIcon.sprite = panel.FindSprite("rank1");
@@ -32,8 +32,8 @@ namespace Ixberex
 			}
 			m_ImgIcon.SetNativeSize();
 			
-			m_TxtRank.text = (id + 1).ToString();
-			m_TxtRank.gameObject.SetActive(id>2);
+			m_TxtRank.text = (index + 1).ToString();
+			m_TxtRank.gameObject.SetActive(index>2);
 			
 			// A null entry fills an empty slot with placeholder text and zero.
 			if (data != null)

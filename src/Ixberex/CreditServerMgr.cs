@@ -39,7 +39,7 @@ namespace Ixberex
 		}
 		#endregion
 
-		#region pummel for response validation
+		#region response validation
 
 		//return true: param responese is proper 
 		//return false: handler is unimplemented and you need to handle it

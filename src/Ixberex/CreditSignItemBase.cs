@@ -90,9 +90,9 @@ namespace Ixberex
 			else if (index == CreditLocalData.data.signData.signId)
 			{
 				// The current day is signable only when today's daily sign-in is not yet taken.
-				bool signd = !CreditLocalData.data.signData.isGetDaily();
-				EventSystem.S.Send(CreditEventID.OnCreditSignChecked, signd, index);
-				SetSignState(false, signd);
+				bool isSignAble = !CreditLocalData.data.signData.isGetDaily();
+				EventSystem.S.Send(CreditEventID.OnCreditSignChecked, isSignAble, index);
+				SetSignState(false, isSignAble);
 				EventSystem.S.Send(CreditEventID.OnUpdateSignNext, val);
 			}
 			else

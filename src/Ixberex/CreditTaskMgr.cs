@@ -114,7 +114,7 @@ namespace Ixberex
 
             // Jackpot draws, tasks and prizes finish on OnJackPotActDone; the record id lets a
             // drawn coin reward be doubled.
-            if (m_JackpotMissions.Remove(data.mission_id) || TDCreditJackpotItemTable.GetAchievementConf(data.mission_id) != null)
+            if (m_JackpotMissions.Remove(data.mission_id) || TDCreditJackpotItemTable.GetServerConf(data.mission_id) != null)
             {
                 EventSystem.S.Send(CreditEventID.OnJackPotActDone, data.mission_id, data.record_id);
             }

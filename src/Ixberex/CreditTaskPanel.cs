@@ -125,7 +125,7 @@ namespace Ixberex
 				{
 					// Server seconds get "000" appended to become milliseconds, and 8 hours are
 					// added to shift to UTC+8 before comparing times of day.
-					if (GetTimeSpan(startTime1, endTime1, (CustomExtensions.GetTimeFromTimestamp(TSingleton<CreditServerMgr>.S.ServerTimestamp + "000")).AddHours(8)))
+					if (IsInTimeSpan(startTime1, endTime1, (CustomExtensions.GetTimeFromTimestamp(TSingleton<CreditServerMgr>.S.ServerTimestamp + "000")).AddHours(8)))
 					{
 						m_GoDailyTimeTask.SetActive(true);
 						string txt = string.Format(txtFormat, startTime1, endTime1);
@@ -134,7 +134,7 @@ namespace Ixberex
 						return;
 					}
 
-					if (GetTimeSpan(startTime2, endTime2, (CustomExtensions.GetTimeFromTimestamp(TSingleton<CreditServerMgr>.S.ServerTimestamp + "000")).AddHours(8)))
+					if (IsInTimeSpan(startTime2, endTime2, (CustomExtensions.GetTimeFromTimestamp(TSingleton<CreditServerMgr>.S.ServerTimestamp + "000")).AddHours(8)))
 					{
 						m_GoDailyTimeTask.SetActive(true);
 						string txt = string.Format(txtFormat, startTime2, endTime2);
@@ -211,7 +211,7 @@ namespace Ixberex
 		/// <summary>
 		/// Both ends are exclusive, so the exact start or end minute counts as outside the window.
 		/// </summary>
-		private bool GetTimeSpan(string startTime, string endTime,DateTime time)
+		private bool IsInTimeSpan(string startTime, string endTime,DateTime time)
 		{
 			TimeSpan ts1 = DateTime.Parse(startTime).TimeOfDay;
 			TimeSpan ts2 = DateTime.Parse(endTime).TimeOfDay;

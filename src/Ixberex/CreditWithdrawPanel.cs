@@ -146,7 +146,7 @@ namespace Ixberex
             m_TxtNeed.text = $"所需金豆 {m_CurItem?.needPt}";
         }
 
-        private List<CreditWithdrawItemData> GetItemDataBySuf(string substring)
+        private List<CreditWithdrawItemData> GetItemDataByPrefix(string prefix)
         {
             List<CreditWithdrawItemData> items = new List<CreditWithdrawItemData>();
             for (int i = 0; i < DataClassHandler<CreditLocalData>.data.withdrawData.lstItems.Count; i++)
@@ -154,7 +154,7 @@ namespace Ixberex
                 CreditWithdrawItemData item = DataClassHandler<CreditLocalData>.data.withdrawData.lstItems[i];
                 // Keeps items whose missionId begins with the given text; ids shorter than it make
                 // Substring throw.
-                if (item.missionId.Substring(0, substring.Length) == substring)
+                if (item.missionId.Substring(0, prefix.Length) == prefix)
                 {
                     items.Add(item);
                 }

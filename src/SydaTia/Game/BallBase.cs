@@ -293,13 +293,13 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Tweens ziv onto target, then recycles ziv and upgrades target.
+        /// Tweens mover onto target, then recycles mover and upgrades target.
         /// </summary>
-        public void DoMove(BallBase target, BallBase ziv)
+        public void DoMove(BallBase target, BallBase mover)
         {
-            ziv.transform.DOLocalMove(target.transform.localPosition, 0.1f).OnComplete(() =>
+            mover.transform.DOLocalMove(target.transform.localPosition, 0.1f).OnComplete(() =>
             {
-                ziv.Recycle();
+                mover.Recycle();
                 target.Upgrade();
             });
         }

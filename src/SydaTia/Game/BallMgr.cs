@@ -459,7 +459,7 @@ namespace SydaTia.Game
 
 		public void Revive()
 		{
-			List<BallBase> m_LstBallWaitDel = new List<BallBase>();
+			List<BallBase> lstBallWaitDel = new List<BallBase>();
 			if (m_lstBallInScene.Count > 0)
 			{
 				m_lstBallInScene.ForEach(b =>
@@ -468,15 +468,15 @@ namespace SydaTia.Game
 					// curMaxLv 6 gives 5 and curMaxLv 20 gives 10.
 					if (b.level <= Mathf.Clamp(curMaxLv - 4, 5, 10))
 					{
-						m_LstBallWaitDel.Add(b);
+						lstBallWaitDel.Add(b);
 					}
 				});
 
-				if (m_LstBallWaitDel.Count > 0)
+				if (lstBallWaitDel.Count > 0)
 				{
 					// RecycleBall removes from m_lstBallInScene, so removal runs over a separate
 					// list.
-					m_LstBallWaitDel.ForEach(b =>
+					lstBallWaitDel.ForEach(b =>
 					{
 						RecycleBall(b);
 					});
@@ -539,10 +539,10 @@ namespace SydaTia.Game
 		}
 
 		/// <summary>
-		/// Calls dosth on the first ball of the given level and returns true if one was found.
-		/// dosth must be set when a match can exist.
+		/// Calls onFound on the first ball of the given level and returns true if one was found.
+		/// onFound must be set when a match can exist.
 		/// </summary>
-		bool GetTarBall(int level, System.Action<BallBase> dosth = null)
+		bool GetTarBall(int level, System.Action<BallBase> onFound = null)
 		{
 			if (m_lstBallInScene.Count == 0 || m_lstBallInScene == null)
 			{
@@ -558,7 +558,7 @@ namespace SydaTia.Game
 				}
 				if (b.level == level)
 				{
-					dosth(b);
+					onFound(b);
 					isCanFind = false;
 				}
 			});

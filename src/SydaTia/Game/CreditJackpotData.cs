@@ -686,12 +686,12 @@ namespace SydaTia.Game
             // below; long.Parse throws on a non-numeric stamp.
             var curOverTimeStamp = long.Parse(GetOverTimeStamp(curTimeStamp, 2));
             var curRoundOverTimeStamp = long.Parse(m_curRoundOverTimeStamp);
-            var cut = DateTime.Now;
+            var now = DateTime.Now;
             DateTime lastOverTime = CustomExtensions.GetTimeFromTimestamp(this.m_curRoundOverTimeStamp);
             // A new round starts only once a full day has passed after the stored end time. For
             // example, if the stored end is the 15th at 00:00, the reset happens from the 16th at
             // 00:00.
-            int isCahngeDay = cut.Subtract(lastOverTime).Days >= 1 ? 1 : 0;
+            int isCahngeDay = now.Subtract(lastOverTime).Days >= 1 ? 1 : 0;
            
             if (isCahngeDay != 0)
             {

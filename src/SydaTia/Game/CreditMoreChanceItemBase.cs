@@ -11,7 +11,7 @@ namespace SydaTia.Game
         [SerializeField] private Button m_GetBtn;
         [SerializeField] private Text m_ButtonTxt;
 
-        private CreditJPTaskData M_JPdata;
+        private CreditJPTaskData m_JPData;
         private AbstractPanel m_Panel;
 
         private void Awake()
@@ -22,7 +22,7 @@ namespace SydaTia.Game
         private void OnGetBtnClick()
         {
             // ContinueTime tasks pay out only after a rewarded ad has been watched in full.
-            if (M_JPdata.MConf.limitType == LimitTypes.ContinueTime)
+            if (m_JPData.MConf.limitType == LimitTypes.ContinueTime)
             {
                 if (CustomExtensions.IsAdReady("Reward0"))
                 {
@@ -30,7 +30,7 @@ namespace SydaTia.Game
                     {
                         TSingleton<EventSystem>.S.Send(CreditEventID.OnCreditTaskTrigger,
                             CreditTaskType.CheckActAdShow);
-                        M_JPdata.RequestReward();
+                        m_JPData.RequestReward();
                     }, "Reward0", "MainReward");
                 }
                 else
@@ -38,14 +38,14 @@ namespace SydaTia.Game
                     TSingleton<FloatMessage>.S.ShowMsg("视频还未准备好");
                 }
             }
-            else if (M_JPdata.MConf.limitType == LimitTypes.LeftTime)
+            else if (m_JPData.MConf.limitType == LimitTypes.LeftTime)
             {
                 TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel,
                     null, "活动太火爆啦！库存不足！敬请期待！");
             }
             else
             {
-                M_JPdata.RequestReward();
+                m_JPData.RequestReward();
             }
             UpdateUI();
         }
@@ -53,7 +53,7 @@ namespace SydaTia.Game
         public void InitData(int taskid, AbstractPanel panel)
         {
             m_Panel = panel;
-            M_JPdata = DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[taskid];
+            m_JPData = DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[taskid];
             RegisterInterstEvent();
             UpdateUI();
         }
@@ -81,10 +81,10 @@ namespace SydaTia.Game
             if (param != null && param.Length > 0
                               && param[0].ToString().Equals(DataClassHandler<CreditJackpotData>.data.m_ADTask.portId))
             {
-                if (M_JPdata.portId == DataClassHandler<CreditJackpotData>.data.m_ADTask.portId)
+                if (m_JPData.portId == DataClassHandler<CreditJackpotData>.data.m_ADTask.portId)
                 {
-                    M_JPdata.GetReward();
-                    TSingleton<FloatMessage>.S.ShowMsg("获得" + M_JPdata.m_title);
+                    m_JPData.GetReward();
+                    TSingleton<FloatMessage>.S.ShowMsg("获得" + m_JPData.m_title);
                 }
             }
         }
@@ -97,9 +97,9 @@ namespace SydaTia.Game
         {
             if (param != null && param.Length > 0
                               && param[0].ToString().Equals(DataClassHandler<CreditJackpotData>.data.m_ADTask.portId)
-                              && M_JPdata.portId == DataClassHandler<CreditJackpotData>.data.m_ADTask.portId)
+                              && m_JPData.portId == DataClassHandler<CreditJackpotData>.data.m_ADTask.portId)
             {
-                M_JPdata.rewarded = true;
+                m_JPData.rewarded = true;
                 UpdateUI();
             }
         }
@@ -113,14 +113,14 @@ namespace SydaTia.Game
         {
             if (param == null || param.Length == 0)
                 return;
-            if (param[0].ToString() != M_JPdata.portId) return;
-            M_JPdata.GetReward();
-            TSingleton<FloatMessage>.S.ShowMsg("获得" + M_JPdata.m_title);
+            if (param[0].ToString() != m_JPData.portId) return;
+            m_JPData.GetReward();
+            TSingleton<FloatMessage>.S.ShowMsg("获得" + m_JPData.m_title);
             // After a reward, the item moves on to the next task id, up to 36. Beyond that it
             // stays on the last task.
-            if (M_JPdata.m_Taskid < 36)
+            if (m_JPData.m_Taskid < 36)
             {
-                M_JPdata = DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[M_JPdata.m_Taskid + 1];
+                m_JPData = DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[m_JPData.m_Taskid + 1];
                 UpdateUI();
             }
             UpdateUI();
@@ -128,26 +128,26 @@ namespace SydaTia.Game
         
         private void UpdateUI()
         {
-            m_TitleTxt.text = M_JPdata.m_title;
-            m_LimitTxt.text = M_JPdata.m_Des;
+            m_TitleTxt.text = m_JPData.m_title;
+            m_LimitTxt.text = m_JPData.m_Des;
             m_GetBtn.interactable = GetBtnState();
-            if (M_JPdata.MConf.limitType == LimitTypes.LeftTime)
+            if (m_JPData.MConf.limitType == LimitTypes.LeftTime)
             {
-                m_ButtonTxt.text = M_JPdata.rewarded ? "已领取" : "领取";
+                m_ButtonTxt.text = m_JPData.rewarded ? "已领取" : "领取";
             }
-            else if (M_JPdata.MConf.limitType == LimitTypes.ContinueTime)
+            else if (m_JPData.MConf.limitType == LimitTypes.ContinueTime)
             {
                 UpdateADUI();
             }
             else
             {
-                m_ButtonTxt.text = M_JPdata.rewarded ? "已领取" : "领取";
+                m_ButtonTxt.text = m_JPData.rewarded ? "已领取" : "领取";
             }
         }
 
         public bool GetBtnState()
         {
-            return M_JPdata.completed && !M_JPdata.rewarded;
+            return m_JPData.completed && !m_JPData.rewarded;
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace SydaTia.Game
         /// </summary>
         void Update()
         {
-            if (M_JPdata.MConf.limitType == LimitTypes.ContinueTime)
+            if (m_JPData.MConf.limitType == LimitTypes.ContinueTime)
             {
                 UpdateADUI();
             }
@@ -163,24 +163,24 @@ namespace SydaTia.Game
         
         public void UpdateADUI()
         {
-            if (M_JPdata.hasChance)
+            if (m_JPData.hasChance)
             {
                 m_GetBtn.interactable = GetBtnState();
-                if (!M_JPdata.completed)
+                if (!m_JPData.completed)
                 {
                     // While the countdown allows it, the button is enabled even though the task is
                     // not completed.
-                    if (M_JPdata.handler.m_CanContiune)
+                    if (m_JPData.handler.m_CanContiune)
                     {
                         m_ButtonTxt.text = "领取";
                         m_GetBtn.interactable = true;
                     }
                     else
                     {
-                        m_ButtonTxt.text = M_JPdata.handler.GetRemainTimeStr();
+                        m_ButtonTxt.text = m_JPData.handler.GetRemainTimeStr();
                     }
                 }
-                else if (M_JPdata.completed && !M_JPdata.rewarded)
+                else if (m_JPData.completed && !m_JPData.rewarded)
                 {
                     m_ButtonTxt.text = "领取";
                 }

@@ -33,8 +33,8 @@ namespace SydaTia.Game
             // shows 0.5元.
             m_ValueTxt.text = $"{(m_CoinCount/(float)DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio)}<size=35>元</size>";
             // The ad is placed from the top at the view's vertical offset, whatever its sign.
-            int t = Mathf.Abs((int)m_ADView.GetComponent<RectTransform>().anchoredPosition.y);
-            m_ADView.ShowAd(0, t, TaurusXAdSdk.Api.AdPosition.Top);
+            int yPos = Mathf.Abs((int)m_ADView.GetComponent<RectTransform>().anchoredPosition.y);
+            m_ADView.ShowAd(0, yPos, TaurusXAdSdk.Api.AdPosition.Top);
         }
         private void OnGetButtonClick()
         {

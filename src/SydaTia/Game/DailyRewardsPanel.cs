@@ -103,7 +103,7 @@ namespace SydaTia.Game
                     TSingleton<CreditServerMgr>.S.GetServerTime(() =>
                     {
                         //时间判断                                               
-                        if (GetTimeSpan(startTime1,endTime1,(CustomExtensions.GetTimeFromTimestamp(TSingleton<CreditServerMgr>.S.ServerTimestamp+"000").AddHours(8))))
+                        if (IsInTimeSpan(startTime1,endTime1,(CustomExtensions.GetTimeFromTimestamp(TSingleton<CreditServerMgr>.S.ServerTimestamp+"000").AddHours(8))))
                         {
                             m_BtnGoMid.gameObject.SetActive(true);
                             m_GoFalse2.SetActive(false);                       
@@ -115,7 +115,7 @@ namespace SydaTia.Game
                              m_TxtMidTimeShow.text = string.Format(txtFormat,startTime1,endTime1);
                         }
                                              
-                        if (GetTimeSpan(startTime2,endTime2,(CustomExtensions.GetTimeFromTimestamp(TSingleton<CreditServerMgr>.S.ServerTimestamp+"000").AddHours(8))))
+                        if (IsInTimeSpan(startTime2,endTime2,(CustomExtensions.GetTimeFromTimestamp(TSingleton<CreditServerMgr>.S.ServerTimestamp+"000").AddHours(8))))
                         {                     
                             m_BtnGoNight.gameObject.SetActive(true);                           
                             m_GoFalse3.SetActive(false);                          
@@ -178,7 +178,7 @@ namespace SydaTia.Game
         /// 11:30:01 is inside. A window with start after end never matches, and an unparsable time
         /// string makes DateTime.Parse throw.
         /// </summary>
-        bool  GetTimeSpan(string startTime,string endTime,DateTime time)
+        bool  IsInTimeSpan(string startTime,string endTime,DateTime time)
         {
             TimeSpan ts1 = DateTime.Parse(startTime).TimeOfDay;
             TimeSpan ts2 = DateTime.Parse(endTime).TimeOfDay;

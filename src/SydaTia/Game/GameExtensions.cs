@@ -40,9 +40,9 @@ namespace SydaTia.Game
             if (str.Length < 2) return new string[2] { str[0], "1" };
             int n = str[1].Length;
             int ratio = System.Convert.ToInt32(System.Math.Pow(10, n));
-            int m_numerator = System.Convert.ToInt32(inNum * ratio);
+            int numerator = System.Convert.ToInt32(inNum * ratio);
             //get gcd
-            int tempNum1 = System.Math.Abs(m_numerator);
+            int tempNum1 = System.Math.Abs(numerator);
             int tempNum2 = ratio;
             // Euclid's algorithm by subtraction. It stops when both values equal the gcd.
             while (tempNum1 != tempNum2)
@@ -50,9 +50,9 @@ namespace SydaTia.Game
                 if (tempNum1 > tempNum2) tempNum1 -= tempNum2;
                 else tempNum2 -= tempNum1;
             }
-            m_numerator = m_numerator / tempNum1;
+            numerator = numerator / tempNum1;
             ratio = ratio / tempNum1;
-            return new string[2] { m_numerator.ToString(), ratio.ToString() };
+            return new string[2] { numerator.ToString(), ratio.ToString() };
         }
     }
 }

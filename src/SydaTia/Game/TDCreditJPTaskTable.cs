@@ -25,7 +25,7 @@ namespace SydaTia.Game
         public static Dictionary<string, TDCreditJPTask> dictServerJPTask => m_DictServerJPTask;
 
         //配合服务器表初始化一次即可
-        public static void InitAchievementServerDict()
+        public static void InitServerDict()
         {
             // Call after Parse; a repeated serverId keeps its first row.
             for (int i = 0; i < m_DataList.Count; i++)
@@ -37,7 +37,7 @@ namespace SydaTia.Game
             }
         }
 
-        public static TDCreditJPTask GetAchievementConf(string serverId)
+        public static TDCreditJPTask GetServerConf(string serverId)
         {
             if (m_DictServerJPTask.ContainsKey(serverId))
             {

@@ -17,7 +17,7 @@ namespace SydaTia.Game
 
         #region ==== 运行时公开方法 ====
 
-        public static Dictionary<string, TDCreditJackpotItem> dictServerJPTask => m_DictServerDrawItem;
+        public static Dictionary<string, TDCreditJackpotItem> dictServerDrawItem => m_DictServerDrawItem;
 
         /// <summary>
         /// Must run after Parse; for repeated PortIds the first row is kept.
@@ -34,10 +34,9 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Looks up by PortId despite the name and returns null before InitServerDict or for an
-        /// unknown key.
+        /// Looks up by PortId and returns null before InitServerDict or for an unknown key.
         /// </summary>
-        public static TDCreditJackpotItem GetAchievementConf(string serverId)
+        public static TDCreditJackpotItem GetServerConf(string serverId)
         {
             if (m_DictServerDrawItem.ContainsKey(serverId))
             {

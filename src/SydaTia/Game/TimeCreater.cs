@@ -48,7 +48,7 @@ namespace SydaTia.Game
 			m_BaseTime = time;
 		}
 
-		public void Alloe()
+		public void CreateSoon()
 		{
 			// Makes Create fire after 0.1 s of ticks.
 			m_CalcTimer = 0.1f;
