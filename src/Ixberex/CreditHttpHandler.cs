@@ -36,14 +36,14 @@ namespace Ixberex
 			Send("GET", UserPath(userId, ""), null, callback);
 		}
 
-		public void RequstUserRanking(int count, Action<CreditHttpPortData.User_Ranking.DataReceive> callback, int needSNS, string condition)
+		public void RequestUserRanking(int count, Action<CreditHttpPortData.User_Ranking.DataReceive> callback, int needSNS, string condition)
 		{
 			Send("GET", string.Format("/v1/ranking?count={0}&need_sns={1}&condition={2}", count, needSNS, Uri.EscapeDataString(condition ?? "")), null, callback);
 		}
 		#endregion
 
 		#region mission
-		public void GetMissioninfo(string userId, Action<CreditHttpPortData.Get_Mission_Info.DataReceive> callback)
+		public void GetMissionInfo(string userId, Action<CreditHttpPortData.Get_Mission_Info.DataReceive> callback)
 		{
 			Send("GET", UserPath(userId, "/missions"), null, callback);
 		}

@@ -4,11 +4,11 @@ namespace Ixberex
 {
     /// <summary>
     /// Counts a jackpot task's trigger events, and runs the wait between two claims of a
-    /// ContinueTime task: LimitValue seconds, during which m_CanContiune is false.
+    /// ContinueTime task: LimitValue seconds, during which m_CanContinue is false.
     /// </summary>
     public class CreditJackpotHandler
     {
-        public bool m_CanContiune = true;
+        public bool m_CanContinue = true;
 
         private CreditJPTaskData m_Data;
         private int m_RemainTime;
@@ -37,7 +37,7 @@ namespace Ixberex
             }
         }
 
-        public void DORunTime()
+        public void DoRunTime()
         {
             if (m_TimerId > 0)
             {
@@ -45,8 +45,8 @@ namespace Ixberex
             }
 
             m_RemainTime = m_Data.MConf.limitValue;
-            m_CanContiune = m_RemainTime <= 0;
-            if (m_CanContiune)
+            m_CanContinue = m_RemainTime <= 0;
+            if (m_CanContinue)
             {
                 return;
             }
@@ -56,7 +56,7 @@ namespace Ixberex
                 m_RemainTime--;
                 if (m_RemainTime <= 0)
                 {
-                    m_CanContiune = true;
+                    m_CanContinue = true;
                     m_TimerId = -1;
                 }
             }, 1f, m_RemainTime);

@@ -22,7 +22,7 @@ namespace Ixberex
 
 		protected override void OnUIInit()
 		{
-			m_BtnWithdraw.onClick.AddListener(OnClickWithDraw);
+			m_BtnWithdraw.onClick.AddListener(OnClickWithdraw);
 			m_BtnWheel.onClick.AddListener(OnClickWheel);
 			m_BtnJackpot.onClick.AddListener(OnClickJackpot);
 			m_BtnMoreAd.onClick.AddListener(OnClickMoreAd);
@@ -60,7 +60,7 @@ namespace Ixberex
 			m_TxtName.text = strNickname.Replace("游客", "用户");
 		}
 
-		private void OnClickWithDraw()
+		private void OnClickWithdraw()
 		{
 			TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.CreditWithdrawPanel);
 		}

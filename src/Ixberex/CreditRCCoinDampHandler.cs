@@ -10,7 +10,7 @@ namespace Ixberex
     /// </summary>
     public class CreditRCCoinDampHandler : CreditRCHandler
     {
-        private int[] m_CachedCoinDamings;
+        private int[] m_CachedCoinDampings;
 
         public int coinDampingLvl
         {
@@ -19,16 +19,16 @@ namespace Ixberex
                 // Returns the index of the first threshold above the points. With thresholds
                 // 100|500 and 300 points the level is 1; with 600 points it is 2, the array
                 // length.
-                for (int i = 0; i < m_CachedCoinDamings.Length; i++)
+                for (int i = 0; i < m_CachedCoinDampings.Length; i++)
                 {
                     // Assumes ascending thresholds; unsorted values make the first match, not the
                     // best one, decide the level.
-                    if (DataClassHandler<CreditLocalData>.data.GetPts() < m_CachedCoinDamings[i])
+                    if (DataClassHandler<CreditLocalData>.data.GetPts() < m_CachedCoinDampings[i])
                     {
                         return i;
                     }
                 }
-                return m_CachedCoinDamings.Length;
+                return m_CachedCoinDampings.Length;
             }
         }
 
@@ -37,7 +37,7 @@ namespace Ixberex
             base.Init(channelId);
             // The default must be set before the request so the getter works, and does not throw
             // on null, while the fetch is still pending.
-            m_CachedCoinDamings = CreditDefine.CREDIT_COIN_DAMPINGS;
+            m_CachedCoinDampings = CreditDefine.CREDIT_COIN_DAMPINGS;
             FetchCoinDampings(channelId);
         }
 
@@ -71,7 +71,7 @@ namespace Ixberex
         {
             if (array != null && array.Length != 0)
             {
-                m_CachedCoinDamings = array;
+                m_CachedCoinDampings = array;
             }
 
             EventSystem.S.Send(CreditEventID.OnCreditRemoteConfFetched_CoinDamp);

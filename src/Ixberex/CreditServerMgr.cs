@@ -41,9 +41,9 @@ namespace Ixberex
 
 		#region response validation
 
-		//return true: param responese is proper 
+		//return true: param response is proper 
 		//return false: handler is unimplemented and you need to handle it
-		private bool IsResponeseCodeOk(int code, string msg)
+		private bool IsResponseCodeOk(int code, string msg)
 		{
 			// Zero is the only success code; any other code goes to the common error handler
 			// before the caller's own failure branch runs.
@@ -143,7 +143,7 @@ namespace Ixberex
 			// leaves the user with an account.
 			m_HttpHandler.RegisterGuest(appId, code, "wechat", (data) => 
 			{
-                if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+                if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
                 {
 					CreditLocalData.Instance.UpdateNetData(data.data);
 					EventSystem.S.Send(CreditEventID.OnCreditUserInfoFetched);
@@ -182,7 +182,7 @@ namespace Ixberex
 
 		public void RequestUserRanking(int count, System.Action<CreditHttpPortData.User_Ranking.DataReceive> handler, bool needSNS = false, string condition = "coin")
         {
-			m_HttpHandler.RequstUserRanking(count, handler, needSNS ? 1 : 0, condition);
+			m_HttpHandler.RequestUserRanking(count, handler, needSNS ? 1 : 0, condition);
         }
 
 
@@ -192,7 +192,7 @@ namespace Ixberex
 		/// <param name="data"></param>
 		private void HandleUserData(CreditHttpPortData.UserDataReceive data)
         {
-			if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+			if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
 			{
 				CreditLocalData.Instance.UpdateNetData(data.data);
 				EventSystem.S.Send(CreditEventID.OnCreditUserInfoFetched);
@@ -210,7 +210,7 @@ namespace Ixberex
 			{
 				return;
 			}
-			m_HttpHandler.GetMissioninfo(CreditLocalData.Instance.userId, UpdateMissions);
+			m_HttpHandler.GetMissionInfo(CreditLocalData.Instance.userId, UpdateMissions);
 		}
 
 		public void MissionSubmit(string missionId, int bonus = 0, int cost = 0, int multiple = 1)
@@ -221,7 +221,7 @@ namespace Ixberex
 			}
 			m_HttpHandler.MissionSubmit(CreditLocalData.Instance.userId, missionId, data => 
 			{
-                if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+                if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
                 {
 					CreditLocalData.Instance.SetPtCount(data.data.current_coin);
 					EventSystem.S.Send(CreditEventID.OnCreditMissionVerified, data.data);
@@ -239,7 +239,7 @@ namespace Ixberex
 			}, bonus, cost, multiple);
 		}
 
-		public void MissionSubmitMultple(string missionId, string recordId, int multiple = 2)
+		public void MissionSubmitMultiple(string missionId, string recordId, int multiple = 2)
 		{
 			// Doubling needs the record id of an earlier submission; if any id is empty the call
 			// is skipped.
@@ -265,7 +265,7 @@ namespace Ixberex
 		/// <param name="data"></param>
 		private void UpdateMissions(CreditHttpPortData.Get_Mission_Info.DataReceive data)
 		{
-			if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+			if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
 			{
 				EventSystem.S.Send(CreditEventID.OnCreditMissionInfoFetched, data);
 			}
@@ -277,7 +277,7 @@ namespace Ixberex
 		/// <param name="data"></param>
 		private void HandleMissionRewardMultiple(CreditHttpPortData.Mission_Submit_Multi.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
 				CreditLocalData.Instance.SetPtCount(data.data.current_coin);
 				EventSystem.S.Send(CreditEventID.OnCreditMissionDoubled, data.data);
@@ -290,7 +290,7 @@ namespace Ixberex
 		/// <param name="data"></param>
 		private void HandleCompletionCountQuery(CreditHttpPortData.Mission_Query.DataReceive data)
         {
-            if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+            if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
             {
 				EventSystem.S.Send(CreditEventID.OnCreditMissionCompletionQueried, data.data.total);
 			}
@@ -298,7 +298,7 @@ namespace Ixberex
 
 		private void HandleGlobalMissionQuery(CreditHttpPortData.Mission_Query.DataReceive data)
 		{
-			if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+			if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
 			{
 				CreditLocalData.Instance.achievementData.UpdateNetData(data.data.records);
 			}
@@ -314,7 +314,7 @@ namespace Ixberex
 			}
 			m_HttpHandler.WithdrawRequest(CreditLocalData.Instance.userId, missionId,realName, cardId, data =>
 			{
-				if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+				if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
 				{
 					CreditLocalData.Instance.SetPtCount((int)data.data.current_coin);
 					// The record is added only after the server accepts, so a rejected request
@@ -324,7 +324,7 @@ namespace Ixberex
 				}
                 else
                 {
-					// This popup shows for any failure code, while IsResponeseCodeOk may already
+					// This popup shows for any failure code, while IsResponseCodeOk may already
 					// have opened the same popup for some codes.
 					UIMgr.S.ClosePanelAsUIID<CreditUI>(CreditUI.CreditServerConnectPanel);
 					UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null, string.Format("{0}", System.Uri.UnescapeDataString(data.msg)));
@@ -357,7 +357,7 @@ namespace Ixberex
 			}
 			m_HttpHandler.RequestExchange(CreditLocalData.Instance.userId, giftId, email, data => 
 			{
-                if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+                if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
                 {
 					CreditLocalData.Instance.SetPtCount((int)data.data.current_coin);
 					EventSystem.S.Send(CreditEventID.OnCreditWithdrawProgressed);
@@ -369,7 +369,7 @@ namespace Ixberex
 
 		private void RefreshWithdrawInfo(CreditHttpPortData.Get_Withdraw_Info.DataReceive data)
 		{
-			if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+			if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
 			{
 				CreditLocalData.Instance.withdrawData.UpdateNetData(data.data.today_exchange_rate, data.data);
 			}
@@ -402,7 +402,7 @@ namespace Ixberex
 		/// <param name="data"></param>
 		private void HandleBindInviteCode(CreditHttpPortData.Bind_Invitation.DataReceive data)
 		{
-			if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+			if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
 			{
 				// Takes the coin total from the nested user when present, else from current_coin.
 				CreditLocalData.Instance.SetPtCount(data.data.user == null ? data.data.current_coin : data.data.user.coin);
@@ -419,7 +419,7 @@ namespace Ixberex
 
 		private void HandleGetInviteRecord(CreditHttpPortData.Get_Invitation_Record.DataReceive data)
 		{
-			if (IsResponeseCodeOk(data.code, data.msg) && data.data != null)
+			if (IsResponseCodeOk(data.code, data.msg) && data.data != null)
 			{
 				EventSystem.S.Send(CreditEventID.OnCreditInviteInfoFetched, data.data);
 				CreditJackpotData.Instance.UpdateInviteData(data);

@@ -229,12 +229,12 @@ namespace Ixberex
 		/// </summary>
 		private bool BeforeOrBehind(string startTime, string endTime, DateTime time,bool before = true)
 		{
-			TimeSpan beforTime = DateTime.Parse(startTime).TimeOfDay;
+			TimeSpan beforeTime = DateTime.Parse(startTime).TimeOfDay;
 			TimeSpan afterTime = DateTime.Parse(endTime).TimeOfDay;
 			TimeSpan curTime = time.TimeOfDay;
 			if (before)
 			{
-				if (curTime < beforTime)
+				if (curTime < beforeTime)
 				{
 					return true;
 				}

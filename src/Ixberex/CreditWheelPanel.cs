@@ -56,7 +56,7 @@ namespace Ixberex
         /// Handle of the running countdown timer, or -1 when none is running; checked before every
         /// cancel.
         /// </summary>
-        private int m_CancleID = -1;
+        private int m_CancelID = -1;
 
         protected override void OnUIInit()
         {
@@ -94,10 +94,10 @@ namespace Ixberex
             m_ObjItems.Clear();
 
             // Without this cancel the timer would keep writing to the hidden label after close.
-            if (m_CancleID >= 0)
+            if (m_CancelID >= 0)
             {
-                Timer.S.Cancel(m_CancleID);
-                m_CancleID = -1;
+                Timer.S.Cancel(m_CancelID);
+                m_CancelID = -1;
             }
 
             
@@ -171,10 +171,10 @@ namespace Ixberex
         /// </summary>
         public void DoRemainColdTime()
         {
-            if (m_CancleID >= 0)
+            if (m_CancelID >= 0)
             {
-                Timer.S.Cancel(m_CancleID);
-                m_CancleID = -1;
+                Timer.S.Cancel(m_CancelID);
+                m_CancelID = -1;
             }
 
             m_LeftTimeTxt.gameObject.SetActive(true);
@@ -188,8 +188,8 @@ namespace Ixberex
             // Cooldown already over, so no timer is started and the button is enabled immediately.
             if (leftSec <= 0)
             {
-                Timer.S.Cancel(m_CancleID);
-                m_CancleID = -1;
+                Timer.S.Cancel(m_CancelID);
+                m_CancelID = -1;
                 m_LeftTimeTxt.gameObject.SetActive(false);
                 m_BtnWheel.interactable = true;
                 return;
@@ -197,13 +197,13 @@ namespace Ixberex
             
             // Polls every half second and recomputes from the clock, so ticks that drift do not
             // build up error.
-            m_CancleID = Timer.S.Post2Scale((v) =>
+            m_CancelID = Timer.S.Post2Scale((v) =>
             {
                 int remainSec = (int)(DataClassHandler<SydaTia.Game.GameData>.data.GetStampWheel() - long.Parse(CustomExtensions.GetTimeStampUniSec()));
                 if (remainSec <= 0)
                 {
-                    Timer.S.Cancel(m_CancleID);
-                    m_CancleID = -1;
+                    Timer.S.Cancel(m_CancelID);
+                    m_CancelID = -1;
                     m_LeftTimeTxt.gameObject.SetActive(false);
                     m_BtnWheel.interactable = true;
                 }

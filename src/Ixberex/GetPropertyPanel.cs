@@ -65,7 +65,7 @@ namespace Ixberex
 		{
 			CustomExtensions.PlayAd("ActDaily", click =>
 			{
-				TSingleton<CreditServerMgr>.S.MissionSubmitMultple(m_MissionId, m_RecordId, m_Multiple);
+				TSingleton<CreditServerMgr>.S.MissionSubmitMultiple(m_MissionId, m_RecordId, m_Multiple);
 				CloseSelfPanel();
 			}, "Reward0", "MainReward");
 		}

@@ -8,11 +8,11 @@ namespace SydaTia.Game
         protected override void OnComAwake()
         {
             // Registered before LoadSync so the sound loads in the same synchronous pass.
-            HolderCommondAudio();
+            HoldCommonAudio();
             TSingleton<ResHolder>.S.loader.LoadSync();
         }
 
-        private void HolderCommondAudio()
+        private void HoldCommonAudio()
         {
             TSingleton<ResHolder>.S.AddRes(TDConstTable.QueryString(ConstType.SOUND_DEFAULT_BUTTON));
         }

@@ -82,7 +82,7 @@ namespace SydaTia.Game
 
         /// <summary>
         /// Every call on an unfinished task registers another event listener, and nothing shown
-        /// unregisters it. GetCreditJPTaskDatas, SetJPtask and the load path each call BindConf.
+        /// unregisters it. GetCreditJPTaskDatas, SetJPTask and the load path each call BindConf.
         /// </summary>
         public virtual void BindConf()
         {
@@ -243,7 +243,7 @@ namespace SydaTia.Game
                 return;
             }
             // A task loaded at its cap has no handler, so no wait follows its last view.
-            handler?.DORunTime();
+            handler?.DoRunTime();
             DataClassHandler<CreditJackpotData>.data.AddDrawnCount(1);
             // completed and rewarded are cleared so the task can be claimed again after the next
             // view.

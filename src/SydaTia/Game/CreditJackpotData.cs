@@ -231,28 +231,28 @@ namespace SydaTia.Game
                 if (task.limitType == 0)
                 {
                     CreditJPTaskData modelData = obj as CreditJPTaskData;
-                    SetJPtask(modelData, task.id);
+                    SetJPTask(modelData, task.id);
                 }else if (task.limitType == 1)
                 {
                     m_ADTask = obj as CreditJPADTaskData;
-                    SetJPtask(m_ADTask, task.id);
+                    SetJPTask(m_ADTask, task.id);
                 }else if (task.limitType == 2)
                 {
                     m_CreditInviteList = obj as CreditJPInviteTaskData;
-                    SetJPtask(m_CreditInviteList, task.id);
+                    SetJPTask(m_CreditInviteList, task.id);
        
                 }
                 else
                 {
                     CreditJPTaskData modelData = obj as CreditJPTaskData;
-                    SetJPtask(modelData, task.id);
+                    SetJPTask(modelData, task.id);
                 }
                 
                 SetDataDirty();
             }
         }
 
-        private void SetJPtask(CreditJPTaskData data, int id)
+        private void SetJPTask(CreditJPTaskData data, int id)
         {
             data.SetDirtyRecorder(m_Recorder);
             data.m_Taskid = id;
@@ -268,7 +268,7 @@ namespace SydaTia.Game
         /// The ad and invite overloads only add to the map, because these tasks are saved in their
         /// own fields, not in m_CreditJPTaskDataList.
         /// </summary>
-        private void SetJPtask(CreditJPADTaskData data, int id)
+        private void SetJPTask(CreditJPADTaskData data, int id)
         {
             data.SetDirtyRecorder(m_Recorder);
             data.m_Taskid = id;
@@ -279,7 +279,7 @@ namespace SydaTia.Game
             this.m_CreditJPTaskDataMap.Add(id, data);
             
         }
-        private void SetJPtask(CreditJPInviteTaskData data, int id)
+        private void SetJPTask(CreditJPInviteTaskData data, int id)
         {
             data.SetDirtyRecorder(m_Recorder);
             data.m_Taskid = id;
@@ -691,9 +691,9 @@ namespace SydaTia.Game
             // A new round starts only once a full day has passed after the stored end time. For
             // example, if the stored end is the 15th at 00:00, the reset happens from the 16th at
             // 00:00.
-            int isCahngeDay = now.Subtract(lastOverTime).Days >= 1 ? 1 : 0;
+            int isChangeDay = now.Subtract(lastOverTime).Days >= 1 ? 1 : 0;
            
-            if (isCahngeDay != 0)
+            if (isChangeDay != 0)
             {
                 ClearPiece();
                 ClearDrawCount();

@@ -54,11 +54,11 @@ namespace SydaTia.Game
         {
             m_Panel = panel;
             m_JPData = DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[taskid];
-            RegisterInterstEvent();
+            RegisterInterestEvent();
             UpdateUI();
         }
 
-        private void RegisterInterstEvent()
+        private void RegisterInterestEvent()
         {
             // Handlers are registered through the owning panel, so they live only as long as that
             // panel.
@@ -170,7 +170,7 @@ namespace SydaTia.Game
                 {
                     // While the countdown allows it, the button is enabled even though the task is
                     // not completed.
-                    if (m_JPData.handler.m_CanContiune)
+                    if (m_JPData.handler.m_CanContinue)
                     {
                         m_ButtonTxt.text = "领取";
                         m_GetBtn.interactable = true;

@@ -16,7 +16,7 @@ namespace SydaTia.Game
         int timerShow;
         protected override void OnUIInit()
         {
-            m_OPenPackButton.onClick.AddListener(OnOPenPackButtnClick);
+            m_OPenPackButton.onClick.AddListener(OnOpenPackButtonClick);
             m_BtnClose.onClick.AddListener(CloseSelfPanel);
         }
 
@@ -38,7 +38,7 @@ namespace SydaTia.Game
             }, 2);
         }
 
-        void OnOPenPackButtnClick()
+        void OnOpenPackButtonClick()
         {
             CustomExtensions.PlayAd("OpenBag", b =>
             {

@@ -7,13 +7,13 @@ namespace SydaTia.Game
     {
         [SerializeField]
         Text m_ShowMsg;//中奖的消息框
-        int m_CancleID;//定时器的ID
+        int m_CancelID;//定时器的ID
         public void ShowMsg(string color,string msg)
         {
             gameObject.SetActive(true);
             // The message hides itself after 1 second; an earlier message's timer is cancelled.
-            TMonoSingleton<Timer>.S.Cancel(m_CancleID);
-            m_CancleID = TMonoSingleton<Timer>.S.Post2Scale(v =>
+            TMonoSingleton<Timer>.S.Cancel(m_CancelID);
+            m_CancelID = TMonoSingleton<Timer>.S.Post2Scale(v =>
             {
                 gameObject.SetActive(false);
             }, 1, 1);

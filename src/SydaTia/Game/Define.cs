@@ -17,7 +17,7 @@ namespace SydaTia.Game
         //调用第三方SDK的分享api
         public const string EVT_SHARE = "ShareGameLink";
 
-        public const string SINGLR_TABLE = "SingleTable";
+        public const string SINGLE_TABLE = "SingleTable";
 
         //激励广告
         public const string AD_PLACEMENT_REWARD = "MainReward";

@@ -115,7 +115,7 @@ namespace SydaTia.Game
             if (CustomExtensions.CheckIsNewDay(Define.SIGN_DAY_KEY) > 0)
             {
                 gamingData.ClearDailyLevelPassCount();
-                gamingData.ClearComboTImes();
+                gamingData.ClearComboTimes();
                 redPackCount = 0;
                 SetDataDirty();
             } 

@@ -34,7 +34,7 @@ namespace SydaTia.Game
         /// 25/100, which reduces by 25 to {"1","4"}. Values with no '.' in their ToString output
         /// return {value, "1"}.
         /// </summary>
-        public static string[] dicimalToFraction(float inNum)
+        public static string[] decimalToFraction(float inNum)
 		{
             string[] str = inNum.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
             if (str.Length < 2) return new string[2] { str[0], "1" };

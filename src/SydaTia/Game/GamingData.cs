@@ -169,7 +169,7 @@ namespace SydaTia.Game
             SetDataDirty();
         }
         
-        public void ClearComboTImes()
+        public void ClearComboTimes()
         {
             dailyComboTimes = 0;
             SetDataDirty();

@@ -60,7 +60,7 @@ namespace SydaTia.Game
         }
 
         int m_CurrentBuyLvl = 1;
-        int m_CancleID = -1;
+        int m_CancelID = -1;
 
         protected override void OnPanelOpen(params object[] args)
         {

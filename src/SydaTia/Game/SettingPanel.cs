@@ -37,10 +37,10 @@ namespace SydaTia.Game
             m_ToggleButtonVibrate.Toggle.isOn = DataClassHandler<GameData>.data.VibrateState;
 
             m_ToggleButtonMusic.Toggle.onValueChanged.AddListener(OnMusicStateChanged);
-            m_ToggleButtonVibrate.Toggle.onValueChanged.AddListener(OnVariteStateChanged);
+            m_ToggleButtonVibrate.Toggle.onValueChanged.AddListener(OnVibrateStateChanged);
         }
 
-        private void OnVariteStateChanged(bool obj)
+        private void OnVibrateStateChanged(bool obj)
         {
             DataClassHandler<GameData>.data.VibrateState = obj;
             // Vibration is also mirrored to PlayerPrefs as 1 or 0; music state is not.

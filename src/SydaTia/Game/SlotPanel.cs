@@ -42,7 +42,7 @@ namespace SydaTia.Game
             m_BtnClose.onClick.AddListener(OnClickClose);
             m_BtnDraw.onClick.AddListener(OnClickDraw);
             m_BtnGet.onClick.AddListener(OnClickGetCoin);
-            m_BtnWithdraw.onClick.AddListener(OnClickWithDraw);
+            m_BtnWithdraw.onClick.AddListener(OnClickWithdraw);
         }
 
         protected override void OnPanelOpen(params object[] args)
@@ -118,7 +118,7 @@ namespace SydaTia.Game
             // The landed value is truncated to int before it is submitted.
             CreditServerMgr.S.MissionSubmit("daily_dropcoin", (int)SlotMgr.S.curConf.value);
         }
-        private void OnClickWithDraw()
+        private void OnClickWithdraw()
         {
             m_GoShowRewards.SetActive(false);
             m_BtnWithdraw.gameObject.SetActive(false);
