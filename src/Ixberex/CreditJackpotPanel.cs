@@ -201,8 +201,7 @@ namespace Ixberex
 				m_SaveData = DataClassHandler<CreditJackpotData>.data;
 			}
 
-			string str_time = string.Format("当前剩余{0}次机会", m_SaveData.m_DrawCount);
-			m_TextDrawNum.text = str_time;
+			m_TextDrawNum.text = string.Format("当前剩余{0}次机会", m_SaveData.m_DrawCount);
 		}
 
 		void OnStartDraw()
@@ -265,7 +264,7 @@ namespace Ixberex
 			}
 			var startTime = new DateTime(endYear, startMonth, 20);
 			m_curStartMonth = startMonth;
-			return string.Format("活动时间:{0}~{1}", (startTime.GetDateTimeFormats('D')[0]).ToString(), (time.GetDateTimeFormats('D')[0]).ToString());
+			return string.Format("活动时间:{0}~{1}", startTime.GetDateTimeFormats('D')[0], time.GetDateTimeFormats('D')[0]);
 		}
 
 		string GetTimeRoundDesc(int day)
@@ -288,7 +287,7 @@ namespace Ixberex
 				endTime = new DateTime(curYear, curMonth, 15);
 			}
 
-			return string.Format("活动时间:{0}~{1}", (startTime.GetDateTimeFormats('D')[0]).ToString(), (endTime.GetDateTimeFormats('D')[0]).ToString());
+			return string.Format("活动时间:{0}~{1}", startTime.GetDateTimeFormats('D')[0], endTime.GetDateTimeFormats('D')[0]);
 		}
 
 		private DateTime FirstDayOfMonth(DateTime datetime)
@@ -299,8 +298,7 @@ namespace Ixberex
 		private DateTime LastDayOfMonth(DateTime datetime)
 		{
 			DateTime firstDayOfMonth = datetime.AddDays(1 - datetime.Day);
-			DateTime lastDayOfMonth = firstDayOfMonth.AddMonths(1).AddDays(-1);
-			return lastDayOfMonth;
+			return firstDayOfMonth.AddMonths(1).AddDays(-1);
 		}
 
 		#endregion

@@ -56,8 +56,7 @@ namespace Ixberex
 
         private void FetchActParams(string channelId = "all")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("act_params", channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get("act_params", channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

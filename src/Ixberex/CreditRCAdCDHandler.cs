@@ -31,8 +31,7 @@ namespace Ixberex
 
         private void FetchAdCD(string channelId = "all")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get(m_CdKey, channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get(m_CdKey, channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

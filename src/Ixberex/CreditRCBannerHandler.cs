@@ -30,8 +30,7 @@ namespace Ixberex
 
         private void FetchBanner(string channelId = "all")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get(m_Key, channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get(m_Key, channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

@@ -43,8 +43,7 @@ namespace Ixberex
 
         void FetchCoinDampings(string channelId = "all")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("coin_damp", channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get("coin_damp", channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         void OnRemoteConfResponse(ResponseHelper response)

@@ -43,8 +43,7 @@ namespace Ixberex
 
         private void FetchParams(string channelId = "all")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("common_params", channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get("common_params", channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

@@ -32,8 +32,7 @@ namespace Ixberex
 
         private void FetchCTRFrequency(string channelId = "all")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get(m_CtrUpKey, channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get(m_CtrUpKey, channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

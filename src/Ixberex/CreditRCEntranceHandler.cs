@@ -89,8 +89,7 @@ namespace Ixberex
         /// </summary>
         private void FetchEntranceClose(string channelId = "bytedance")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("entrance_close", channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get("entrance_close", channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

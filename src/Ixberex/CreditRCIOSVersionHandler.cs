@@ -55,8 +55,7 @@ namespace Ixberex
         /// </summary>
         private void FetchAppExamine(string channelId = "ios")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("AppExamine", channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get("AppExamine", channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

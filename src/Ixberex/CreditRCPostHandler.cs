@@ -56,8 +56,7 @@ namespace Ixberex
 
         private void FetchAnnouncement(string channelId = "bytedance")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("announcement", channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get("announcement", channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

@@ -58,8 +58,7 @@ namespace Ixberex
         /// </summary>
         private void FetchTaskClose(string channelId = "All")
         {
-            var params_ = CreditRemoteConfMgr.S.GetRequestHelper_Get("task_close", channelId);
-            RestClient.Request(params_).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
+            RestClient.Request(CreditRemoteConfMgr.S.GetRequestHelper_Get("task_close", channelId)).Then(OnRemoteConfResponse, OnRemoteConfReject).Catch(OnRemoteConfCatch);
         }
 
         private void OnRemoteConfResponse(ResponseHelper response)

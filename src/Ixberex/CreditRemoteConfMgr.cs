@@ -99,7 +99,7 @@ namespace Ixberex
             string apiUrl = string.Format("/v1/kv/{0}/{1}/{2}", CreditHttpConfig.remoteConfAppName, channelId, key);
             Log.i("Init" + "[get Url]" + CreditHttpConfig.remoteConfUrl + apiUrl);
 
-            RequestHelper requestHelper = new RequestHelper
+            return new RequestHelper
             {
                 Uri = CreditHttpConfig.remoteConfUrl + apiUrl,
                 Method = "GET",
@@ -109,8 +109,6 @@ namespace Ixberex
                 ContentType = "application/json",
                 Headers = m_Headers
             };
-
-            return requestHelper;
         }
     }
 }

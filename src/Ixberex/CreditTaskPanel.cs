@@ -96,7 +96,7 @@ namespace Ixberex
 		{
 			// The yuan value is points divided by today's ratio, e.g. 3000 points at ratio 1000
 			// shows ≈¥3. A ratio of 0 gives infinity.
-			m_TxtCoinShow.text = string.Format("{0}≈¥{1}", DataClassHandler<CreditLocalData>.data.strPt, (float)Helper.String2Int(DataClassHandler<CreditLocalData>.data.strPt) / (float)DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio);
+			m_TxtCoinShow.text = string.Format("{0}≈¥{1}", DataClassHandler<CreditLocalData>.data.strPt, (float)Helper.String2Int(DataClassHandler<CreditLocalData>.data.strPt) / DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio);
 			m_TxtSignTimes.text = $"{DataClassHandler<CreditLocalData>.data.signData.signCount}次";
 		}
 

@@ -35,7 +35,7 @@ namespace Ixberex
 			m_TxtId.text = string.Format("ID:{0}", data.userId);
 			m_TxtCode.text = string.Format("邀请码:{0}", data.inviteCode);
 			m_TxtTokens.text = string.Format("金豆:{0}", data.strPt);
-			m_TxtCash.text = string.Format("￥{0:N2}", (float)Helper.String2Int(data.strPt) / (float)data.withdrawData.todayRatio);
+			m_TxtCash.text = string.Format("￥{0:N2}", (float)Helper.String2Int(data.strPt) / data.withdrawData.todayRatio);
 		}
 
 		private void OnClickClose()

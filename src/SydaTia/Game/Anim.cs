@@ -38,10 +38,8 @@ namespace SydaTia.Game
             // Each half lasts dur, so one cycle takes twice dur. The peak is relative to the current
             // scale: with s = 1.2 and scale 2, it peaks at 2.4.
             var scale = transform.localScale;
-            var sequence = DOTween.Sequence().Append(transform.DOScale(scale * s, dur))
+            return DOTween.Sequence().Append(transform.DOScale(scale * s, dur))
                 .Append(transform.DOScale(scale, dur)).SetEase(Ease.InOutBounce).SetLoops(loop);
-
-            return sequence;
         }
 
         public static Sequence PlayShakeEffect(Transform transform, float dur)
@@ -49,10 +47,8 @@ namespace SydaTia.Game
             // This works from Vector3.one rather than the current scale, so the transform always
             // ends at scale 1.
             var scale = Vector3.one;
-            var sequence = DOTween.Sequence().Append(transform.DOScale(scale * 1.1f, dur))
+            return DOTween.Sequence().Append(transform.DOScale(scale * 1.1f, dur))
                 .Append(transform.DOScale(scale, dur)).SetEase(Ease.OutBack).SetLoops(1);
-
-            return sequence;
         }
 
         /// <summary>
@@ -66,13 +62,12 @@ namespace SydaTia.Game
             // Steps one and three add ±degree to the current rotation. Steps two and four return
             // to the rotation captured here, so one cycle takes 4 × duration.
             Quaternion normalRot = transform.localRotation;
-            var seq = DOTween.Sequence()
+            return DOTween.Sequence()
                     .Append(transform.DOLocalRotate(new Vector3(0, 0, degree), duration, RotateMode.LocalAxisAdd))
                     .Append(transform.DOLocalRotate(normalRot.eulerAngles, duration))
                     .Append(transform.DOLocalRotate(new Vector3(0, 0, -degree), duration, RotateMode.LocalAxisAdd))
                     .Append(transform.DOLocalRotate(normalRot.eulerAngles, duration))
                     .SetLoops(loop);
-            return seq;
         }
 
         public static Sequence PlayLargenEffect(Transform transform, float duration)

@@ -534,8 +534,7 @@ namespace SydaTia.Game
 			}
 			// Sorts the scene list in place by ascending level. An empty board gives 1.
 			m_lstBallInScene.Sort((a, b) => a.level.CompareTo(b.level));
-			int maxLv = m_lstBallInScene[m_lstBallInScene.Count - 1].level;
-			return maxLv;
+			return m_lstBallInScene[m_lstBallInScene.Count - 1].level;
 		}
 
 		/// <summary>

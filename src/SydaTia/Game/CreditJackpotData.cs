@@ -658,8 +658,7 @@ namespace SydaTia.Game
             // input is kept.
             var FirstDay = datetime.AddDays(1 - datetime.Day);
             var NextMonthFirstDay = FirstDay.AddMonths(1);
-            var LastDay = NextMonthFirstDay.AddDays(-1);
-            return LastDay;
+            return NextMonthFirstDay.AddDays(-1);
         }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace SydaTia.Game
             }else{
                 m_TxtNum.gameObject.SetActive(true);
                 m_GoAD.SetActive(false);
-                m_TxtNum.text = (isAnyBall ? GameData.data.gamingData.anyBallChance : GameData.data.gamingData.forceBallChance).ToString();
+                m_TxtNum.text = numInt.ToString();
             }
         }
         

@@ -141,7 +141,7 @@ namespace SydaTia.Game
         /// </summary>
         public float GetRMBByGameToken()
         { 
-            return (float)Helper.String2Int64(m_GameToken.ToString()) / (float)DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio;
+            return (float)Helper.String2Int64(m_GameToken.ToString()) / DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio;
         }
 
         public bool AddMaxLevel()

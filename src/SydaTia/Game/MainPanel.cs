@@ -104,7 +104,7 @@ namespace SydaTia.Game
             {
                 // Parsed points divided by today's ratio as floats, shown with two decimals and
                 // grouping. For example, points 12345 and ratio 10000 give ￥1.23.
-                m_TxtCash.text = string.Format("￥{0:N2}", (float)Helper.String2Int(DataClassHandler<CreditLocalData>.data.strPt) / (float)DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio);
+                m_TxtCash.text = string.Format("￥{0:N2}", (float)Helper.String2Int(DataClassHandler<CreditLocalData>.data.strPt) / DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio);
             }
             else
             {
@@ -224,7 +224,7 @@ namespace SydaTia.Game
                 // OnPanelOpen.
                 m_TxtCoins.text = $"金豆:{DataClassHandler<CreditLocalData>.data.strPt}";
 
-                m_TxtCash.text = string.Format("￥{0:N2}", (float)Helper.String2Int(DataClassHandler<CreditLocalData>.data.strPt) / (float)DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio);
+                m_TxtCash.text = string.Format("￥{0:N2}", (float)Helper.String2Int(DataClassHandler<CreditLocalData>.data.strPt) / DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio);
             }
             else
             {
@@ -243,7 +243,7 @@ namespace SydaTia.Game
                 var info = (CreditHttpPortData.Get_Invitation_Record.SubData)args[0];
                 if (!CustomExtensions.GetSDKChannel().Equals("taptap"))
                 {
-                    m_TxtCash.text = string.Format("￥{0:N2}", (float)Helper.String2Int(DataClassHandler<CreditLocalData>.data.strPt) / (float)DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio);
+                    m_TxtCash.text = string.Format("￥{0:N2}", (float)Helper.String2Int(DataClassHandler<CreditLocalData>.data.strPt) / DataClassHandler<CreditLocalData>.data.withdrawData.todayRatio);
                 }
             }
         }

@@ -127,8 +127,7 @@ namespace SydaTia.Game
             // missionId.
             if (slotType == 2)
             {
-                var param = "draw_0_3_sign";
-                UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditWithdrawCommitPanel, null, param, true);
+                UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditWithdrawCommitPanel, null, "draw_0_3_sign", true);
             }
             else
             UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditWithdrawCommitPanel, null, SlotMgr.S.curConf.missionId, true);

@@ -27,7 +27,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int) m_Id;
+                return m_Id;
             }
         }
         
@@ -51,7 +51,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (float) m_Amount;
+                return m_Amount;
             }
         }
         
@@ -59,7 +59,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int) m_CanDouble;
+                return m_CanDouble;
             }
         }
         
@@ -67,7 +67,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int) m_Weight;
+                return m_Weight;
             }
         }
         
@@ -75,7 +75,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int) m_MaxDrawTime;
+                return m_MaxDrawTime;
             }
         }
         
