@@ -232,7 +232,7 @@ namespace SydaTia.Game
                 {
                     CreditJPTaskData modelData = obj as CreditJPTaskData;
                     SetJPTask(modelData, task.id);
-                }else if (task.limitType == 1)
+                }else if (task.limitType == LimitTypes.ContinueTime)
                 {
                     m_ADTask = obj as CreditJPADTaskData;
                     SetJPTask(m_ADTask, task.id);

@@ -137,12 +137,12 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Hides the ad on click unless the top panel id is 400023.
+        /// Hides the ad on click unless the top panel is CreditUI.CreditRedpackPanel.
         /// </summary>
         void OnClick(int key, params object[] param)
         {
             var topPanel = TMonoSingleton<UIMgr>.S.FindTopPanel<int>();
-            if (topPanel == 400023) return;
+            if (topPanel == (int)CreditUI.CreditRedpackPanel) return;
             m_ADView.HideAd();
         }
 

@@ -48,16 +48,16 @@ namespace SydaTia.Game
             m_TxtTarLevel.text = (GameData.data.gamingData.chapter + 1).ToString();
             // 2500 progress points fill the bar, so 1250 gives 0.5. The Slider clamps anything
             // beyond its range.
-            m_SldProgress.value = GameData.data.gamingData.progressScore / 2500f;
+            m_SldProgress.value = GameData.data.gamingData.progressScore / (float)Define.LEVEL_EXP;
 
             UpdateStar(GameData.data.gamingData.chapter);
             
             // The level pass panel opens only if all of these hold: the game is not over, the
-            // channel is not taptap, tasks are not closed, and the top panel id is not 17.
+            // channel is not taptap, tasks are not closed, and the top panel is not LevelPassPanel.
             if (TMonoSingleton<BallMgr>.S.isGameOver == false && 
                 CustomExtensions.GetSDKChannel().Equals("taptap") == false &&
                 TSingleton<CreditRemoteConfMgr>.S.taskCloseHandler.isCloseTask == false &&
-                TMonoSingleton<UIMgr>.S.FindTopPanel<int>() != 17)
+                TMonoSingleton<UIMgr>.S.FindTopPanel<int>() != (int)UIID.LevelPassPanel)
             {
                 TMonoSingleton<UIMgr>.S.OpenPanel(UIID.LevelPassPanel);
             }
@@ -71,7 +71,7 @@ namespace SydaTia.Game
 
         void OnExpChange(int key, params object[] args)
         {
-            m_SldProgress.value = GameData.data.gamingData.progressScore / 2500f;
+            m_SldProgress.value = GameData.data.gamingData.progressScore / (float)Define.LEVEL_EXP;
         }
 
         void InitUI()
@@ -80,7 +80,7 @@ namespace SydaTia.Game
             m_TxtBestScore.text = $"记录: {GameData.data.gamingData.bestScore}";
             m_TxtCurLevel.text = GameData.data.gamingData.chapter.ToString();
             m_TxtTarLevel.text = (GameData.data.gamingData.chapter + 1).ToString();
-            m_SldProgress.value = GameData.data.gamingData.progressScore / 2500f;
+            m_SldProgress.value = GameData.data.gamingData.progressScore / (float)Define.LEVEL_EXP;
 
             UpdateStar(GameData.data.gamingData.chapter);
         }

@@ -3,8 +3,8 @@ namespace SydaTia.Game
     /// <summary>
     /// Panel ids of the game; the prefab and panel class of each id are named like the member.
     /// Each UI-id enum has its own range (EngineUI 1.., UIID 10.., CreditUI 400001..), as
-    /// GamingPanel and DailyRewardsPanel compare FindTopPanel&lt;int&gt;() with 17 (LevelPassPanel)
-    /// and 400023 (CreditUI.CreditRedpackPanel).
+    /// GamingPanel and DailyRewardsPanel compare FindTopPanel&lt;int&gt;() with UIID.LevelPassPanel
+    /// and CreditUI.CreditRedpackPanel.
     /// </summary>
     public enum UIID
     {
