@@ -39,12 +39,10 @@ namespace Ixberex
                 }
             }
 
-            {
-                var _height = Mathf.Abs((int)m_AdView.GetComponent<RectTransform>().anchoredPosition.y);
-                m_AdView.ShowAd(0, _height, TaurusXAdSdk.Api.AdPosition.Top);
+            var _height = Mathf.Abs((int)m_AdView.GetComponent<RectTransform>().anchoredPosition.y);
+            m_AdView.ShowAd(0, _height, TaurusXAdSdk.Api.AdPosition.Top);
 
-                RegisterEvent<SDKEventID>(SDKEventID.OnMixViewViewClicked, OnClickMixView);
-            }
+            RegisterEvent<SDKEventID>(SDKEventID.OnMixViewViewClicked, OnClickMixView);
         }
 
 		private void OnClickClose()

@@ -68,7 +68,7 @@ namespace Ixberex
 				{
 					for(int i = 0; i < data.data.Count; i++)
 					{
-						m_LstRankDatas.Add(new RankData(data.data[i].name, data.data[i].coin.ToString(), data.data[i].@id));
+						m_LstRankDatas.Add(new RankData(data.data[i].name, data.data[i].coin.ToString(), data.data[i].id));
 					}
 				}
 				if (TSingleton<CreditRemoteConfMgr>.S.rankingParamHandler != null && TSingleton<CreditRemoteConfMgr>.S.rankingParamHandler.GetRankDatas() != null)

@@ -70,7 +70,7 @@ namespace Ixberex
 				|| errorCode == CreditResponseDataCode.CODE_INVITEE_NO_WECHAT
 				|| errorCode == CreditResponseDataCode.CODE_CLIENT_OUTDATED)
 			{
-				UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null, string.Format("{0}", System.Uri.UnescapeDataString(msg)));
+				UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null, System.Uri.UnescapeDataString(msg));
 			}
         }
 		#endregion
@@ -327,7 +327,7 @@ namespace Ixberex
 					// This popup shows for any failure code, while IsResponseCodeOk may already
 					// have opened the same popup for some codes.
 					UIMgr.S.ClosePanelAsUIID<CreditUI>(CreditUI.CreditServerConnectPanel);
-					UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null, string.Format("{0}", System.Uri.UnescapeDataString(data.msg)));
+					UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null, System.Uri.UnescapeDataString(data.msg));
 				}
 			}, payRemark, comment);
 		}
@@ -413,7 +413,7 @@ namespace Ixberex
 			}
 			else
 			{
-				UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null, string.Format("{0}", System.Uri.UnescapeDataString(data.msg)));
+				UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel, null, System.Uri.UnescapeDataString(data.msg));
 			}
 		}
 

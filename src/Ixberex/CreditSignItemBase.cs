@@ -174,12 +174,12 @@ namespace Ixberex
 				else
 				{
 					// signId + 1 gives the day number, so day 3 submits "sign_3".
-					CreditServerMgr.S.MissionSubmit($"{"sign_"}{CreditLocalData.data.signData.signId + 1}");
+					CreditServerMgr.S.MissionSubmit($"sign_{CreditLocalData.data.signData.signId + 1}");
 				}
 			}
 			else
 			{
-				CreditServerMgr.S.MissionSubmit($"{"sign_"}{CreditLocalData.data.signData.signId + 1}");
+				CreditServerMgr.S.MissionSubmit($"sign_{CreditLocalData.data.signData.signId + 1}");
 			}
 
 			//数据埋点
@@ -208,7 +208,7 @@ namespace Ixberex
 			CustomExtensions.PlayAd("ad_sign_video", result =>
 			{
 				CreditLocalData.data.GetADSign();
-				CreditServerMgr.S.MissionSubmit($"{"ad_check_"}{CreditLocalData.data.signData.signId}");
+				CreditServerMgr.S.MissionSubmit($"ad_check_{CreditLocalData.data.signData.signId}");
 				DataAnalysisMgr.S.CustomEvent($"ad_sign_{m_Day}");
 				UpdateBtn();
 			}, "Reward0", "MainReward");

@@ -44,7 +44,7 @@ namespace Ixberex
             // Reset on each open; only a fetched record that meets the target can set it again.
             m_CanWithdraw = false;
             m_TxtRule.text = $"邀请{TSingleton<CreditRemoteConfMgr>.S.invitationHandler.inviteCountNeed}位好友且每位好友在游戏中获得{TSingleton<CreditRemoteConfMgr>.S.invitationHandler.inviteCoinNeed}金豆即可提现";
-            m_TxtButton.text = $"去邀请";
+            m_TxtButton.text = "去邀请";
 
             if (args != null && args.Length > 0)
             {
@@ -86,7 +86,7 @@ namespace Ixberex
                 // Both the total and the qualified count must reach the target.
                 if (subData.total >= TSingleton<CreditRemoteConfMgr>.S.invitationHandler.inviteCountNeed && subData.valid >= TSingleton<CreditRemoteConfMgr>.S.invitationHandler.inviteCountNeed)
                 {
-                    m_TxtButton.text = $"立即提现";
+                    m_TxtButton.text = "立即提现";
                     m_CanWithdraw = true;
                 }
             }

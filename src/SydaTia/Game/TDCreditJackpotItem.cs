@@ -34,9 +34,7 @@ namespace SydaTia.Game
         {
             if (m_ShotTimeList == null)
             {
-                m_ShotTimeList = new List<int>();
-                // Splits on "|", so "1|3|5" becomes [1, 3, 5]; the list created on the previous
-                // line is overwritten by this result.
+                // Splits on "|", so "1|3|5" becomes [1, 3, 5].
                 m_ShotTimeList = Ixberex.Helper.String2ListInt(shotTime,"|");
             }
 			return m_ShotTimeList;

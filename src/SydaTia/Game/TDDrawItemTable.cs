@@ -45,7 +45,7 @@ namespace SydaTia.Game
                 memberInstance.Reset();
                 CompleteRowAdd(memberInstance);
             }
-            Log.i(string.Format("Parse Success TDDrawItem"));
+            Log.i("Parse Success TDDrawItem");
         }
         
         /// <summary>
