@@ -194,8 +194,8 @@ namespace Ixberex
 
         private void GetCurToggle()
         {
-            // GetActive may return null when no toggle is on.
-            m_CurItem = m_ToggleGroup.GetActive()?.GetComponent<CreditWithdrawItemBase>();
+            // GetFirstActiveToggle may return null when no toggle is on.
+            m_CurItem = m_ToggleGroup.GetFirstActiveToggle()?.GetComponent<CreditWithdrawItemBase>();
             m_TxtNeed.text = $"所需金豆 {m_CurItem.needPt}";
             // The invite check depends on the tier, so it is made again for the one picked.
             m_CanWithdraw = false;

@@ -115,9 +115,9 @@ namespace UnityEngine.UI
     {
         private readonly List<Toggle> m_Toggles = new List<Toggle>();
 
-        public Toggle GetActive() { return m_Toggles.Find(t => t.isOn); }
+        public Toggle GetFirstActiveToggle() { return m_Toggles.Find(t => t.isOn); }
 
-        public bool AnyTogglesOn() { return GetActive() != null; }
+        public bool AnyTogglesOn() { return GetFirstActiveToggle() != null; }
 
         internal void Register(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
 
